@@ -1,0 +1,33 @@
+using System.Runtime.Serialization;
+
+namespace Template.Core.Data
+{
+    /// <summary>
+    /// Represents a HomeScreen Category in application data.
+    /// </summary>
+    public class FC_Category: ParseTable
+    {
+        [DataMember(Name = "Id")]
+        public int Id { get; set; }
+
+        [DataMember(Name = "Label")]
+        public string Label { get; set; }
+
+        [DataMember(Name = "IconSmartphoneImage")]
+        public ReadOnlyParseFile IconSmartphoneImage { get; set; }
+
+        [DataMember(Name = "IconTabletRetinaImage")]
+        public ReadOnlyParseFile IconTabletRetinaImage { get; set; }
+
+        [DataMember(Name = "IconTabletStandardImage")]
+        public ReadOnlyParseFile IconTabletStandardImage { get; set; }
+
+        /// <summary>
+        /// Icon appends the smartphone icon's ToString, which is an empty value when that icon is
+        /// null.
+        /// </summary>
+        public override string ToString() {
+            return base.ToString() + " Id=" + Id + ", Label=" + Label + ", Icon=" + IconSmartphoneImage;
+        }
+    }
+}
