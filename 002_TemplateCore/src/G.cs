@@ -1,6 +1,6 @@
 using System;
 
-namespace Template.Core
+namespace Template.Core.Data
 {
 	/// <summary>
 	/// App-wide settings, analytics labels and email texts shared by every screen.

@@ -1,14 +1,11 @@
 namespace Template.Core.BusinessAccess {
-	public class ScientificStringFormatter {
-		public ScientificStringFormatter ()
-		{
-		}
+	public static class ScientificStringFormatter {
 
 		/// <summary>
 		/// Replaces a fixed list of formula fragments with Unicode subscript forms. Other formulas
 		/// pass through unchanged, and a null input throws on the first Replace.
 		/// </summary>
-		public static string ConvertMolecularFormula (string s)
+		public static string ConvertMolecularFormula (this string s)
 		{
 			string ret = s;
 			// Runs first so a typed zero, as in "H20", is turned into the letter O before the
@@ -108,7 +105,7 @@ namespace Template.Core.BusinessAccess {
 			return ret;
 		}
 
-		public static string ConvertAll (string s)
+		public static string ConvertAll (this string s)
 		{
 			return ConvertMolecularFormula (ConvertScientificNotation (s));
 		}

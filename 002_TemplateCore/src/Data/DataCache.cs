@@ -125,12 +125,10 @@ namespace Template.Core.Data
 
 		private IList<string> listResourcesFiles(string filter)
 		{
-			// Enumeration is lazy, so a missing directory throws inside the try below and yields
-			// an empty list.
-			var files = Directory.EnumerateFiles(ResourcesDir, filter);
+			// A missing directory throws inside the try below and yields an empty list.
 			var result = new List<string>();
 			try{
-				foreach(var file in files){
+				foreach(var file in Directory.EnumerateFiles(ResourcesDir, filter)){
 					result.Add(file.Substring(ResourcesDir.Length));
 				}
 			}catch {
@@ -171,8 +169,12 @@ namespace Template.Core.Data
 		private byte[] ReadAndroidAsset(string filename)
 		{
 			log.DebugFormat("\tReading {0} from shipped cache", filename);
-			// Unlike the JSON path, a failing or unassigned delegate throws to the caller here.
-			return AndroidAssetRead(filename);
+			// Like the JSON path, a missing file or an unassigned delegate gives null.
+			try{
+				return AndroidAssetRead(filename);
+			}catch{
+				return null;
+			}
 		}
 
 		/// <summary>

@@ -42,6 +42,19 @@ namespace Template.Core.Data
         [DataMember(Name = "BannerImageTabletStandard")]
         public ReadOnlyParseFile BannerImageTabletStandard { get; set; }
 
+        /// <summary>
+        /// The banner for this device: the smartphone one on a phone, else the tablet one for the
+        /// density.
+        /// </summary>
+        [IgnoreDataMember]
+        public ReadOnlyParseFile ParseImageFile {
+            get {
+                if (ParseModel.isPhone)
+                    return BannerImageSmartphone;
+                return ParseModel.density == Constants.HIGH_DENSITY ? BannerImageTabletRetina : BannerImageTabletStandard;
+            }
+        }
+
         [DataMember(Name = "LandingImageSmartphone")]
         public ReadOnlyParseFile LandingImageSmartphone { get; set; }
 

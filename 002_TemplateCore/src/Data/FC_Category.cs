@@ -23,6 +23,19 @@ namespace Template.Core.Data
         public ReadOnlyParseFile IconTabletStandardImage { get; set; }
 
         /// <summary>
+        /// The icon for this device: the smartphone one on a phone, else the tablet one for the
+        /// density.
+        /// </summary>
+        [IgnoreDataMember]
+        public ReadOnlyParseFile ThumbnailFile {
+            get {
+                if (ParseModel.isPhone)
+                    return IconSmartphoneImage;
+                return ParseModel.density == Constants.HIGH_DENSITY ? IconTabletRetinaImage : IconTabletStandardImage;
+            }
+        }
+
+        /// <summary>
         /// Icon appends the smartphone icon's ToString, which is an empty value when that icon is
         /// null.
         /// </summary>

@@ -50,6 +50,9 @@ namespace Template.Core.Data
         [DataMember(Name = "PhoneThumbImage")]
         public ReadOnlyParseFile PhoneThumbImage { get; set; }
 
+        [IgnoreDataMember]
+        public ReadOnlyParseFile ThumbnailFile { get { return PhoneThumbImage; } }
+
         #endregion
 
     }

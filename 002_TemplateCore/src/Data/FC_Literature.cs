@@ -44,6 +44,12 @@ namespace Template.Core.Data
         [DataMember(Name = "TabletStandardThumbImage")]
         public ReadOnlyParseFile TabletStandardThumbImage { get; set; }
 
+        /// <summary>
+        /// The thumbnail the list shows, the phone one on every device.
+        /// </summary>
+        [IgnoreDataMember]
+        public ReadOnlyParseFile ThumbnailFile { get { return PhoneThumbImage; } }
+
         #endregion
     }
 }

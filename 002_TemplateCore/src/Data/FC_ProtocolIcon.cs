@@ -19,5 +19,17 @@ namespace Template.Core.Data
 
         [DataMember(Name = "TabletRetinaIcon")]
         public ReadOnlyParseFile TabletRetinaIcon { get; set; }
+
+        /// <summary>
+        /// The icon for this device: the phone one on a phone, else the tablet one for the density.
+        /// </summary>
+        [IgnoreDataMember]
+        public ReadOnlyParseFile IconFile {
+            get {
+                if (ParseModel.isPhone)
+                    return PhoneIcon;
+                return ParseModel.density == Constants.HIGH_DENSITY ? TabletRetinaIcon : TabletIcon;
+            }
+        }
     }
 }

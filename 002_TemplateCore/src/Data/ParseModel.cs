@@ -107,9 +107,8 @@ namespace Template.Core.Data
                 // Flush, or these calls throw.
                 Literature.Clear();
                 Instruments.Clear();
-                // This clears the list in place and does not go through the setter, so
-                // SortedProtocols keeps serving the groups built earlier.
-                Protocols.Clear();
+                // Goes through the setter, so SortedProtocols is emptied too.
+                Protocols = new List<FC_Protocol>();
             }
         }
 

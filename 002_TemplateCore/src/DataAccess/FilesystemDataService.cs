@@ -2,7 +2,6 @@ using System;
 using Template.Core.Data;
 using System.Collections.Generic;
 using System.Linq;
-using Template.Core.Utils;
 
 
 
@@ -10,7 +9,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Reflection;
 using log4net;
-using Template.Core.DataAccess.CloudStorage;
 
 namespace Template.Core.DataAccess {
 	/// <summary>

@@ -48,7 +48,9 @@ namespace Template.Core.DataAccess
 				var sorted = from a in ads
 							orderby a.Index
 							select a;
-				writeJsonToCache (sorted.ToList(), "FC_Ad");
+				var ta = sorted.ToList ();
+				writeJsonToCache (ta, "FC_Ad");
+				ParseModel.Ads = ta;
 			}
 		}
 
@@ -67,7 +69,9 @@ namespace Template.Core.DataAccess
 				var sorted = from c in items
 							orderby c.Id
 							select c;
-				writeJsonToCache (sorted.ToList(), "FC_Category");
+				var tc = sorted.ToList ();
+				writeJsonToCache (tc, "FC_Category");
+				ParseModel.Categories = tc;
 			}
 		}
 
@@ -84,6 +88,7 @@ namespace Template.Core.DataAccess
 			if (records != null) {
 				IList<FC_Component> items = DataServiceHelper.ToComponents(records);
 				writeJsonToCache (items, "FC_Component");
+				ParseModel.Components = items;
 			}
 		}
 		public async Task FetchInstrumentsAsync()
@@ -98,8 +103,6 @@ namespace Template.Core.DataAccess
 				var ti = sorted.ToList ();
 				writeJsonToCache (ti, "FC_Instrument");
 
-				// DownloadAllInstrumentThumbsAsync reads this list. It holds nothing until this
-				// fetch has succeeded at least once.
 				ParseModel.Instruments = ti;
 			}
 		}
@@ -115,6 +118,7 @@ namespace Template.Core.DataAccess
 			if (records != null) {
 				IList<FC_Literature> items = DataServiceHelper.ToLiterature (records);
 				writeJsonToCache (items, "FC_Literature");
+				ParseModel.Literature = items;
 			}
 		}
 
@@ -126,6 +130,7 @@ namespace Template.Core.DataAccess
 			if (records != null) {
 				IList<FC_Material> items = DataServiceHelper.ToMaterials (records);
 				writeJsonToCache (items, "FC_Material");
+				ParseModel.Materials = items;
 			}
 		}
 
@@ -140,7 +145,9 @@ namespace Template.Core.DataAccess
 				var sorted = from pc in items
 							orderby pc.CommonName
 							select pc;
-				writeJsonToCache (sorted.ToList(), "FC_ProductCategory");
+				var tpc = sorted.ToList ();
+				writeJsonToCache (tpc, "FC_ProductCategory");
+				ParseModel.ProductCategories = tpc;
 			}
 		}
 
@@ -156,6 +163,7 @@ namespace Template.Core.DataAccess
 			if (records != null) {
 				IList<FC_Protocol> items = DataServiceHelper.ToProtocols(records);
 				writeJsonToCache (items, "FC_Protocol");
+				ParseModel.Protocols = items;
 			}
 		}
 
@@ -175,6 +183,7 @@ namespace Template.Core.DataAccess
 			if (records != null) {
 				IList<FC_Product> items = DataServiceHelper.ToProducts (records);
 				writeJsonToCache (items, "FC_Product");
+				ParseModel.Products = items;
 			}
 		}
 
@@ -198,6 +207,7 @@ namespace Template.Core.DataAccess
 			if (records != null) {
 				IList<FC_ProductImage> items = DataServiceHelper.ToProductImages(records);
 				writeJsonToCache (items, "FC_ProductImage");
+				ParseModel.ProductImages = items;
 			}
 		}
 
@@ -221,6 +231,7 @@ namespace Template.Core.DataAccess
 			if (records != null) {
 				IList<FC_PredictiveImage> items = DataServiceHelper.ToPredictiveImages(records);
 				writeJsonToCache (items, "FC_PredictiveImage");
+				ParseModel.PredictiveImages = items;
 			}
 		}
 
@@ -240,6 +251,7 @@ namespace Template.Core.DataAccess
 			if (records != null) {
 				IList<FC_ProtocolIcon> items = DataServiceHelper.ToProtocolIcons(records);
 				writeJsonToCache (items, "FC_ProtocolIcon");
+				ParseModel.ProtocolIcons = items;
 			}
 		}
 
@@ -266,8 +278,6 @@ namespace Template.Core.DataAccess
 			if (hasLocalData) 
 			{
 				log.Info ("LastUpdatedAsync: no results on disk; writing fetched record");
-				// UpdateTimestamp writes to disk only. The in-memory localLastUpdated keeps its
-				// old value for the life of this instance.
 				UpdateTimestamp (record);
 			}
 
@@ -307,6 +317,7 @@ namespace Template.Core.DataAccess
 			var o = ParseHelper.ToObject<FC_LastUpdated> (record);
 			o.Time = record.UpdatedAt.Value;
 			writeJsonToCache (o, "FC_LastUpdated");
+			localLastUpdated = o.Time;
 		}
 
 
@@ -338,7 +349,7 @@ namespace Template.Core.DataAccess
 		/// <returns>The category images async.</returns>
 		public async Task DownloadAllCategoryImagesAsync ()
 		{			
-			IList<FC_Category> categories = ParseModel.ProductCategories;
+			IList<FC_Category> categories = ParseModel.Categories;
 			// Downloads run one after another, and each awaits the one before.
 			// ConfigureAwait(false) lets the rest of the loop continue off the calling context.
 			foreach (var category in categories) {
@@ -357,6 +368,10 @@ namespace Template.Core.DataAccess
 		/// <returns>The instrument thumbs async.</returns>
 		public async Task DownloadAllInstrumentThumbsAsync ()
 		{			
+			// query dependencies
+			if (TaskManager.FetchInstrumentsAsync != null)
+				await TaskManager.FetchInstrumentsAsync;
+
 			IList<FC_Instrument> items = ParseModel.Instruments;
 			foreach (var i in items) {
 				if (i.ThumbnailFile == null)
@@ -372,6 +387,10 @@ namespace Template.Core.DataAccess
 		/// <returns>The literature thumbs async.</returns>
 		public async Task DownloadAllLiteratureThumbsAsync ()
 		{			
+			// query dependencies
+			if (TaskManager.FetchLiteratureAsync != null)
+				await TaskManager.FetchLiteratureAsync;
+
 			var items = ParseModel.Literature;
 			foreach (var i in items) {
 				if (i.ThumbnailFile == null)

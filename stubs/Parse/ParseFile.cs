@@ -1,0 +1,25 @@
+// Stand-in for the Parse .NET SDK: a file that a record names, with its name and its URL on the server.
+using System;
+
+namespace Parse
+{
+	public class ParseFile
+	{
+		public ParseFile (string name, byte[] data, string mimeType = null)
+		{
+			Name = name;
+			Data = data;
+			MimeType = mimeType;
+		}
+
+		internal ParseFile (string name, Uri url) : this (name, null, null)
+		{
+			Url = url;
+		}
+
+		public string Name { get; private set; }
+		public Uri Url { get; private set; }
+		internal byte[] Data { get; private set; }
+		internal string MimeType { get; private set; }
+	}
+}
