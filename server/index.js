@@ -20,6 +20,8 @@ ParseServer.startApp({
   databaseURI: process.env.PARSE_DATABASE_URI ||
     `postgres://postgres@127.0.0.1:${process.env.PARSE_PG_PORT || 5433}/parse`,
   filesAdapter: { module: '@parse/fs-files-adapter' },
+  // Files keep their sample names, so the bundled cache names the same files on every machine.
+  preserveFileName: true,
   host: '127.0.0.1',
   port,
   mountPath: '/parse',

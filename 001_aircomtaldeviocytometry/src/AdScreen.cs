@@ -69,15 +69,21 @@ namespace air.com.taldevio.cytometry
 			header.Text = ad.LandingHeader;
 			// The trailing newline adds space after the description.
 			description.Text = ad.Description + "\n";
-			// Each pass adds a click handler to the same button, so a tap fires once per link, and
-			// all handlers read the dictionary's one entry, which holds the last index.
+			// One button per link: the layout's button for the first, a new one beside it for each
+			// further link, and each handler finds its link through the dictionary.
 			for (int i = 0; i < ad.LinkUrls.Count; i ++)
 			{
-				ctaButton.Text = ad.LinkLabels[i];
-				ctaButton.SetFontStyle(Typography.PrimaryCTAButton);
-				ctaDict[ctaButton] = i;
+				Button button = ctaButton;
+				if (i > 0)
+				{
+					button = new Button(this);
+					((ViewGroup)ctaButton.Parent).AddView(button);
+				}
+				button.Text = ad.LinkLabels[i];
+				button.SetFontStyle(Typography.PrimaryCTAButton);
+				ctaDict[button] = i;
 				
-				ctaButton.Click += (sender, e) => 
+				button.Click += (sender, e) => 
 				{
 					var uri = Android.Net.Uri.Parse(ad.LinkUrls[ctaDict[(Button)sender]]);
 					var intent = new Android.Content.Intent(Android.Content.Intent.ActionView, uri);

@@ -16,7 +16,6 @@ using Template.Core.Data;
 using File = Java.IO.File;
 
 using Android.Support.V4.App;
-using Android.Support.V4.Content;
 using Android.Graphics;
 using Android.Support.V4.View;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Runtime;
 using Android.Util;
 using Android.Widget;
-using Template.Core.Static;
 using Android.Graphics;
 using Shared;
 

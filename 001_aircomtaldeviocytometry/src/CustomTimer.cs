@@ -33,7 +33,7 @@ namespace air.com.taldevio.cytometry
 		/// <param name="b">The Notification builder</param>
 		/// <param name="m">The Notification Manager</param>
 		/// <param name="btn">The slideout button</param>
-		public CustomTimer (Context c, string alarmId, long totalTime, long interval, int id, NotificationCompat.Builder b, NotificationManager m, Button btn)
+		public CustomTimer (Context c, string alarmId, long totalTime, long interval, int id, NotificationCompat.Builder b, NotificationManager m, Button btn = null)
 		: base(totalTime, interval) 
 		{				
 			AlarmId = alarmId;

@@ -11,7 +11,6 @@ using Android.Widget;
 
 using Shared;
 using Template.Core.Data;
-using FlowCytometry;
 
 namespace air.com.taldevio.cytometry
 {

@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
-using Android.Preferences;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -13,12 +12,10 @@ using AndroidHUD;
 using Xamarin;
 using Template.Core.DataAccess;
 using Shared;
-using Shared.Widget;
 using log4net;
 using System.Net.Http;
 using Com.Crashlytics.Android;
 using IO.Fabric.Sdk.Android;
-using Template.Core.Static;
 using Android.Graphics;
 using Template.Core.Data;
 using System.Collections.Generic;
@@ -26,7 +23,6 @@ using System.Linq;
 using Parse;
 using Android.Accounts;
 using air.com.taldevio.cytometry.extensions;
-using Android.Text.Format;
 
 namespace air.com.taldevio.cytometry
 {

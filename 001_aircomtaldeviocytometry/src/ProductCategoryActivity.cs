@@ -69,7 +69,6 @@ namespace air.com.taldevio.cytometry
 			InitializeTabHost(bundle);
 
 			shareButton.Visibility = ViewStates.Visible;
-			shareButton.Click += ShareButtonOnClicked;
 
 			pager.PageSelected += (object sender, ViewPager.PageSelectedEventArgs e) => {
 				// Each change flips the flag twice, once here and once in the echoed tab event, so

@@ -15,9 +15,7 @@ using Android.Widget;
 using Shared;
 using Template.Core.Data;
 using Template.Core.BusinessAccess;
-using Org.Apache.Http.Client;
 using Java.Net;
-using Java.Text;
 using Java.IO;
 using Uri = Android.Net.Uri;
 

@@ -9,12 +9,10 @@ using Android.Widget;
 using Android.Graphics.Drawables;
 using Shared;
 using Template.Core.DataAccess;
-using Shared.Widget;
 using Android.Graphics;
 using Template.Core.Data;
 using Android.Util;
 using Android.Support.V4.App;
-using Template.Core.Static;
 using Template.Core.BusinessAccess;
 
 using AndroidHUD;

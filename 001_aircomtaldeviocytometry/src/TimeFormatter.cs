@@ -1,4 +1,3 @@
-using Android.Text.Format;
 
 
 namespace air.com.taldevio.cytometry

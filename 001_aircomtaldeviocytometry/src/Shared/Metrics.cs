@@ -1,7 +1,6 @@
 using System;
 using Android.Content;
 using Android.App;
-using Xamarin.Insights;
 using System.Collections.Generic;
 using Com.Adobe.Mobile;
 using System.IO;
@@ -48,9 +47,7 @@ namespace Shared
 
 		// action tracking
 		public static void Track (string category, string action, string label = "") {
-			// The category argument is ignored here, and all actions go under the UIAction
-			// constant. TrackAction uses the caller's category instead.
-			string c = Template.Core.Data.Constants.UIAction;
+			string c = category;
 			Dictionary<string, Java.Lang.Object> d = new Dictionary<string, Java.Lang.Object>();
 			// The action is the dictionary key, so one call sends exactly one key.
 			d.Add(action, label);
