@@ -276,18 +276,16 @@ namespace AndroidHost
 		}
 
 		/// <summary>Waits (up to ANDROID_HOST_SETTLE seconds, 60 by default) until the UI thread is idle,
-		/// no HTTP request is in flight, no background or new async work is pending, and nothing has
-		/// happened on the thread pool for a moment.</summary>
+		/// no HTTP request is in flight and no background, new async or queued pool work is pending,
+		/// for a moment.</summary>
 		void Settle (int ops)
 		{
 			int max = int.TryParse (Env ("ANDROID_HOST_SETTLE"), out var m) ? m * 1000 : 60000;
 			var sw = Stopwatch.StartNew ();
-			long quiet = 0, tp = ThreadPool.CompletedWorkItemCount;
+			long quiet = 0;
 			while (sw.ElapsedMilliseconds < max) {
-				long tp2 = ThreadPool.CompletedWorkItemCount;
 				bool busy = !Ui.Idle || layoutWanted || Interlocked.Read (ref http) > 0 || BgContext.Pending > 0 || Ui.Ops > ops
-					|| ThreadPool.PendingWorkItemCount > 0 || tp2 != tp;
-				tp = tp2;
+					|| ThreadPool.PendingWorkItemCount > 0;
 				if (busy) quiet = sw.ElapsedMilliseconds;
 				else if (sw.ElapsedMilliseconds - quiet >= 150) return;
 				Thread.Sleep (10);
