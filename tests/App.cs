@@ -1,3 +1,4 @@
+using System.Reflection;
 using AndroidHost;
 using Shared;
 using Template.Core.BusinessAccess;
@@ -16,6 +17,7 @@ namespace Tests
 				foreach (var field in typeof(TaskManager).GetFields())
 					field.SetValue(null, null);
 				ShoppingCart.Items.Clear();
+				typeof(air.com.taldevio.cytometry.AlarmService).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			}
 			return Host.Start(fresh: fresh, display: display, dataDir: Setup.Home);
 		}

@@ -101,7 +101,7 @@ namespace air.com.taldevio.cytometry
                 Console.WriteLine("fetchAll: {0} Components", ParseModel.Components.Count);
                 // Literature
                 TaskManager.FetchLiteratureAsync = service.FetchLiteratureAsync();
-               
+                await TaskManager.FetchLiteratureAsync;
                 Console.WriteLine("fetchAll: {0} Literature", ParseModel.Literature.Count);
                 await service.DownloadAllLiteratureThumbsAsync();
                

@@ -1,0 +1,58 @@
+using System;
+using air.com.taldevio.cytometry;
+using Xunit;
+
+namespace Tests
+{
+	public class TimerTests
+	{
+		const string Step = "\"Fixable Viability Dyes\" \"Add 1 µL of dye per mL of cells\" info ";
+
+		[Fact]
+		public void StepClockCountsDownInTheRowAndANotificationThatOpensTheProtocols()
+		{
+			using var host = App.Start();
+			host.Run("tap Cell Viability");
+			host.Run("item list 0");
+			host.Run("tab 2");
+			string o = host.Run("tap protocolIconImageView 1");
+			Assert.Matches("#timerButton \"00:0[56]\"", o);
+			Assert.Matches(Step + "\"00:0[56]\" progress \\d+/6000 ongoing", o);
+			o = host.Run("wait 2");
+			Assert.Matches("#timerButton \"00:0[34]\"", o);
+			Assert.Matches(Step + "\"00:0[34]\"", o);
+			// A second tap on a clock stops its timer: button and notification go.
+			o = host.Run("tap protocolIconImageView 2");
+			Assert.Contains("#timerButton \"30:00\"", o);
+			o = host.Run("tap protocolIconImageView 2");
+			Assert.Contains("notification cancelled", o);
+			Assert.Matches("from light\"\\s+LinearLayout #TimerSlideoutHolder\\s+ImageView", o);
+			Assert.Contains("notifications: 1", host.Run("notifications"));
+			host.Run("wait 5");
+			o = host.Run("notifications");
+			Assert.Contains(Step + "\"00:00\" progress 0/1 auto-cancel sound content://settings/system/alarm_alert vibrate", o);
+			Assert.DoesNotContain("ongoing", o);
+			host.Run("back");
+			host.Run("back");
+			o = host.Run("notification 0");
+			Assert.Contains("screen: ProductCategoryActivity", o);
+			Assert.Contains("#tabHost tab 2 of 3 \"Protocols\"", o);
+			Assert.Contains("#stepLabel \"Add 1 µL of dye per mL of cells\"", o);
+		}
+
+		[Fact]
+		public void StepTimesParseToSecondsAndClocksDropAZeroHour()
+		{
+			Assert.Equal(5400, ProtocolTimerParser.ParseTimeToSec("90 MIN"));
+			Assert.Equal(5400, ProtocolTimerParser.ParseTimeToSec("1.5 hr"));
+			Assert.Equal(7200, ProtocolTimerParser.ParseTimeToSec("2 Hour"));
+			Assert.Equal(30, ProtocolTimerParser.ParseTimeToSec("0.51 min"));
+			Assert.Equal(0, ProtocolTimerParser.ParseTimeToSec("10 sec"));
+			Assert.Throws<FormatException>(() => ProtocolTimerParser.ParseTimeToSec("a few min"));
+			Assert.Equal("00:00", TimeFormatter.ConvertMillisToClock(999));
+			Assert.Equal("01:05", TimeFormatter.ConvertMillisToClock(65000));
+			Assert.Equal("1:00:00", TimeFormatter.ConvertMillisToClock(3600000));
+			Assert.Equal("25:00:00", TimeFormatter.ConvertMillisToClock(90000000));
+		}
+	}
+}
