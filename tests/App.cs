@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Text.RegularExpressions;
 using AndroidHost;
 using Shared;
 using Template.Core.BusinessAccess;
@@ -21,5 +22,8 @@ namespace Tests
 			}
 			return Host.Start(fresh: fresh, display: display, dataDir: Setup.Home);
 		}
+
+		/// <summary>How often a part stands in the host's printed text.</summary>
+		public static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
 	}
 }

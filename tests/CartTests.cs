@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Shared;
 using Xunit;
 
@@ -6,8 +5,6 @@ namespace Tests
 {
 	public class CartTests
 	{
-		static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
-
 		[Fact]
 		public void CartAddsListsOpensRemovesAndIsKeptAcrossLaunches()
 		{
@@ -17,7 +14,7 @@ namespace Tests
 				host.Run("tap btn_product_grid_cell_cart 0");
 				string o = host.Run("tap btn_product_grid_cell_cart 2");
 				Assert.Contains("#badge_textview \"2\"", o);
-				Assert.Equal(2, Count(o, "\"Remove from cart\""));
+				Assert.Equal(2, App.Count(o, "\"Remove from cart\""));
 				host.Run("back");
 				host.Run("item list 1");
 				host.Run("tap Add to cart");
@@ -75,7 +72,7 @@ namespace Tests
 			host.Run("tap Cell Viability");
 			host.Run("item list 0");
 			string o = host.Run("tap menu_share");
-			Assert.Equal(1, Count(o, "act=android.intent.action.CHOOSER"));
+			Assert.Equal(1, App.Count(o, "act=android.intent.action.CHOOSER"));
 			Assert.Contains("act=android.intent.action.SENDTO dat=mailto:?subject=Products%20from%20the%20Flow%20Cytometry%20app&body=", o);
 			Assert.Contains("Fixable%20Viability%20Dyes%0A%0AProduct%20description%3A%0AAmine-reactive", o);
 			Assert.Contains("LIVE%2FDEAD%20Fixable%20Red%20(L23102)", o);

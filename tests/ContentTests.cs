@@ -1,5 +1,4 @@
 using System.IO;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Tests
@@ -7,8 +6,6 @@ namespace Tests
 	/// <summary>Literature, ads and instruments, fetched from the local parse-server's sample.</summary>
 	public class ContentTests
 	{
-		static int Count(string text, string part) => Regex.Matches(text, Regex.Escape(part)).Count;
-
 		[Fact]
 		public void LiteratureTileListsThePublicationsAndOpensOne()
 		{
@@ -54,10 +51,10 @@ namespace Tests
 			Assert.Contains("Button #adCTAButton \"Shop Now\"\n      Button \"Learn More\"\n", o);
 
 			o = host.Run("tap Shop Now");
-			Assert.Equal(1, Count(o, "sent to another app"));
+			Assert.Equal(1, App.Count(o, "sent to another app"));
 			Assert.Contains("dat=https://www.shop.example/viability }", o);
 			o = host.Run("tap Learn More");
-			Assert.Equal(1, Count(o, "sent to another app"));
+			Assert.Equal(1, App.Count(o, "sent to another app"));
 			Assert.Contains("dat=https://www.shop.example/viability/learn }", o);
 		}
 
