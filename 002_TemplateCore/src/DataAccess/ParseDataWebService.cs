@@ -103,6 +103,8 @@ namespace Template.Core.DataAccess
 				var ti = sorted.ToList ();
 				writeJsonToCache (ti, "FC_Instrument");
 
+				// DownloadAllInstrumentThumbsAsync reads this list. It holds nothing until this
+				// fetch has succeeded at least once.
 				ParseModel.Instruments = ti;
 			}
 		}
