@@ -19,6 +19,8 @@ namespace Tests
 				host.Run("item list 1");
 				host.Run("tap Add to cart");
 				o = host.Run("tap cart_icon");
+				Assert.Contains("RelativeLayout #cart_icon\n        ImageView [image drawable/cart]", o);
+				Assert.Contains("ImageView #cartDeleteIcon [image drawable/delete]", o);
 				Assert.Matches("#cartTableTV \"Fixable Viability Dyes\"\\s+TextView #cartTableTV2 \"L23105\"", o);
 				Assert.Matches("#cartTableTV \"7-AAD\"\\s+TextView #cartTableTV2 \"A1310\"", o);
 				// The row's category opens over the 7-AAD screen after the drawer has closed.
@@ -70,7 +72,7 @@ namespace Tests
 		{
 			using var host = App.Start();
 			host.Run("tap Cell Viability");
-			host.Run("item list 0");
+			Assert.Contains("ImageView #menu_share [image drawable/share]", host.Run("item list 0"));
 			string o = host.Run("tap menu_share");
 			Assert.Equal(1, App.Count(o, "act=android.intent.action.CHOOSER"));
 			Assert.Contains("act=android.intent.action.SENDTO dat=mailto:?subject=Products%20from%20the%20Flow%20Cytometry%20app&body=", o);

@@ -43,29 +43,41 @@ namespace air.com.taldevio.cytometry
 
 		public partial class Drawable
 		{
-			// aapt resource value: 0x7f020000
-			public static int CellDivider = 2130837504;
-
-			// aapt resource value: 0x7f020005
-			public static int ProtocolIcon = 2130837509;
-
-			// aapt resource value: 0x7f020006
-			public static int RoundedRectangleInBlue = 2130837510;
-
-			// aapt resource value: 0x7f020007
-			public static int RoundedRectangleOutlineInBlue = 2130837511;
-
 			// aapt resource value: 0x7f020001
-			public static int clock = 2130837505;
+			public static int CellDivider = 2130837505;
+
+			// aapt resource value: 0x7f020008
+			public static int ProtocolIcon = 2130837512;
+
+			// aapt resource value: 0x7f020009
+			public static int RoundedRectangleInBlue = 2130837513;
+
+			// aapt resource value: 0x7f02000a
+			public static int RoundedRectangleOutlineInBlue = 2130837514;
+
+			// aapt resource value: 0x7f020000
+			public static int cart = 2130837504;
 
 			// aapt resource value: 0x7f020002
-			public static int dot_multi = 2130837506;
+			public static int clock = 2130837506;
 
 			// aapt resource value: 0x7f020003
-			public static int genericBackArrow = 2130837507;
+			public static int close = 2130837507;
 
 			// aapt resource value: 0x7f020004
-			public static int list_view_divider_line = 2130837508;
+			public static int delete = 2130837508;
+
+			// aapt resource value: 0x7f020005
+			public static int dot_multi = 2130837509;
+
+			// aapt resource value: 0x7f020006
+			public static int genericBackArrow = 2130837510;
+
+			// aapt resource value: 0x7f020007
+			public static int list_view_divider_line = 2130837511;
+
+			// aapt resource value: 0x7f02000b
+			public static int share = 2130837515;
 
 			static Drawable()
 			{

@@ -863,7 +863,8 @@ namespace AndroidHost
 	}
 
 	/// <summary>LayoutInflater's work: element names are widget classes, support classes by their Java
-	/// names, the app's own views by full class name, made with (Context, IAttributeSet).</summary>
+	/// names, the app's own views by full class name, made with (Context, IAttributeSet); as on Android,
+	/// an element without layout_width or layout_height is refused.</summary>
 	static class Inflater
 	{
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type> ();
@@ -899,6 +900,8 @@ namespace AndroidHost
 			if (tag == "view") tag = el.Attribute ("class")?.Value ?? tag;
 			var t = Resolve (tag) ?? throw new InflateException (Where (el, file) + "Error inflating class " + tag);
 			var attrs = new AttributeSet (el);
+			foreach (var dim in new [] { "layout_width", "layout_height" })
+				if (attrs [dim] == null) throw new InflateException (Where (el, file) + "You must supply a " + dim + " attribute.");
 			View v;
 			try {
 				var c2 = t.GetConstructor (new [] { typeof (Context), typeof (IAttributeSet) });

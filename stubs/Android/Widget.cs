@@ -50,7 +50,10 @@ namespace Android.Widget
 	{
 		internal object Image;
 		public ImageView (Context context) : base (context) { }
-		public ImageView (Context context, IAttributeSet attrs) : base (context, attrs) { }
+		public ImageView (Context context, IAttributeSet attrs) : base (context, attrs)
+		{
+			if (attrs is AndroidHost.AttributeSet a && a ["src"] is string src) SetImageResource (H.Current.R.Ref (src, false));
+		}
 		public ImageView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public void SetImageBitmap (Bitmap bm) { Image = bm; Invalidate (); }
 		public void SetImageResource (int resId) { Image = resId == 0 ? null : new Drawable { Name = H.Current.R.RefName (resId) }; Invalidate (); }
