@@ -3,6 +3,8 @@ using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
+using Parse;
+using Template.Core.Data;
 using Xunit;
 
 namespace Tests
@@ -31,6 +33,10 @@ namespace Tests
 			try {
 				using (var host = App.Start()) {
 					Assert.DoesNotContain("Spectral Flow", host.Run("page 1"));
+					// As in a process that the system starts for the sync alone: no activity has made
+					// the data services or the Parse client.
+					ParseModel.webService = null;
+					typeof(ParseClient).GetProperty("Server").SetValue(null, null);
 					string o = host.Run("sync");
 					Assert.Contains("sync: air.com.taldevio.cytometry.provider for account \" Fetch Account\" (com.taldevio.cytometry)", o);
 					foreach (var line in new[] { "2 Ads", "11 Categories", "7 ProductCategories", "12 Components", "2 Literature",

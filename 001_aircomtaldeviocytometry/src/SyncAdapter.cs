@@ -152,6 +152,7 @@ namespace air.com.taldevio.cytometry
                     Cache = CacheFactory.Create(),
                     HttpClient = new HttpClient()
                 };
+                new ParseProxy { Service = service };
 
             }
             else
