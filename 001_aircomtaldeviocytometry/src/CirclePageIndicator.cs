@@ -31,10 +31,6 @@ namespace air.com.taldevio.cytometry
 			stroke.Color = Color.Gray;
 		}
 
-		public int CurrentPage {
-			get { return currentPage; }
-		}
-
 		public void SetSnap (bool snap)
 		{
 			this.snap = snap;
@@ -43,8 +39,6 @@ namespace air.com.taldevio.cytometry
 
 		public void SetViewPager (ViewPager view)
 		{
-			if (viewPager == view)
-				return;
 			if (viewPager != null)
 				viewPager.RemoveOnPageChangeListener (this);
 			viewPager = view;

@@ -14,15 +14,12 @@ namespace air.com.taldevio.cytometry
 	public class SyncService : Service
 	{
 		static SyncAdapter syncAdapter;
-		static readonly object syncAdapterLock = new object ();
 
 		public override void OnCreate ()
 		{
 			base.OnCreate ();
-			lock (syncAdapterLock) {
-				if (syncAdapter == null)
-					syncAdapter = new SyncAdapter (ApplicationContext, true);
-			}
+			if (syncAdapter == null)
+				syncAdapter = new SyncAdapter (ApplicationContext, true);
 		}
 
 		public override IBinder OnBind (Intent intent)

@@ -5,11 +5,11 @@ namespace Template.Core.DataAccess
 	/// </summary>
 	public interface IDataService
 	{
-		void FetchCategories();
-		void FetchComponents();
-		void FetchMaterials();
-		void FetchProductCategories();
-		void FetchProtocols();
-		void FetchProducts();
+		void FetchCategories ();
+		void FetchComponents ();
+		void FetchMaterials ();
+		void FetchProductCategories ();
+		void FetchProtocols ();
+		void FetchProducts ();
 	}
 }

@@ -12,12 +12,12 @@ namespace Template.Core.DataAccess
 	{
 		public IDataService Service { get; set; }
 
-		public ParseProxy()
+		public ParseProxy ()
 		{
-			if (string.IsNullOrEmpty(Constants.ParseProdServer))
-				ParseClient.Initialize(Constants.ParseDevAppId, Constants.ParseDevServer);
+			if (string.IsNullOrEmpty (Constants.ParseProdServer))
+				ParseClient.Initialize (Constants.ParseDevAppId, Constants.ParseDevServer);
 			else
-				ParseClient.Initialize(Constants.ParseProdAppId, Constants.ParseProdServer);
+				ParseClient.Initialize (Constants.ParseProdAppId, Constants.ParseProdServer);
 		}
 	}
 }
