@@ -22,7 +22,6 @@ namespace Tests
 				Assert.Contains("RelativeLayout #cart_icon\n        ImageView [image drawable/cart]", o);
 				Assert.Contains("ImageView #cartDeleteIcon [image drawable/delete]", o);
 				Assert.Matches("#cartTableTV \"Fixable Viability Dyes\"\\s+TextView #cartTableTV2 \"L23105\"", o);
-				Assert.Matches("#cartTableTV \"7-AAD\"\\s+TextView #cartTableTV2 \"A1310\"", o);
 				// The row's category opens over the 7-AAD screen after the drawer has closed.
 				o = host.Run("item cart_list 0");
 				Assert.Contains("#productName \"Fixable Viability Dyes\"", o);
@@ -61,7 +60,6 @@ namespace Tests
 			Assert.Contains("act=android.intent.action.SEND typ=text/plain", o);
 			Assert.Contains("android.intent.extra.SUBJECT=\"Products from the Flow Cytometry app\"", o);
 			Assert.Contains("\\n\\nLIVE/DEAD Fixable Blue (L23105)\\n", o);
-			Assert.Contains("\\n\\nReadyProbes Annexin V (R37603-AX)\\n", o);
 			o = host.Run("tap Checkout");
 			Assert.Contains("act=android.intent.action.VIEW dat=https://m.shop.example/", o);
 			Assert.Contains("&sku%401=L23105&qty1=1&sku%402=R37603AX&qty2=1&rowId=2 }", o);

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
+using log4net;
+using log4net.Appender;
 using Template.Core;
 using Template.Core.Data;
 using Template.Core.DataAccess;
@@ -25,8 +28,6 @@ namespace Tests
 		[Fact]
 		public void PopulateCacheReadsCachedAndBundledTablesAndImages()
 		{
-			LogInit.SetupLogging();
-			LogInit.SetupLogging();
 			ParseModel.Flush();
 			var service = Service(new Dictionary<string, string> {
 				{ "FC_Product.json", "{\"results\":[{\"CatNo\":\"C1\",\"ProductCategoryId\":\"p1\"}]}" },
@@ -59,8 +60,11 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CacheFactoryMakesTheCacheFolder()
+		public void LoggingIsConfiguredOnceAndCacheFactoryMakesTheCacheFolder()
 		{
+			LogInit.SetupLogging();
+			LogInit.SetupLogging();
+			Assert.Single(LogManager.GetRepository(typeof(LogInit).Assembly).GetAppenders().OfType<ConsoleAppender>());
 			Directory.Delete(Setup.CacheDir, true);
 			Assert.NotNull(CacheFactory.Create());
 			Assert.True(Directory.Exists(Setup.CacheDir));

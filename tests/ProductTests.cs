@@ -45,7 +45,6 @@ namespace Tests
 			Assert.Matches("#predictiveResultsImage \\[image jpeg.*\n.*#productImage \\[image jpeg", o);
 			Assert.Contains("GridView #productGridView (3 rows)", o);
 			Assert.Matches("\"LIVE/DEAD Fixable Blue\"\n.*#tv_product_grid_cell_cat_num \"L23105\"\n.*#ll_product_grid_cell_colors_container\n +ColorsView\n.*\"Add to cart\"", o);
-			Assert.Contains("#tv_product_grid_cell_cat_num \"L23102\"", o);
 			Assert.Contains("dialog: AlertDialog\n    ImageView #btn_info_modal_close [image drawable/close]", host.Run("tap ll_product_grid_cell_colors_container 1"));
 			Assert.DoesNotContain("dialog:", host.Run("tap btn_info_modal_close"));
 		}

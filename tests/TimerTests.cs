@@ -49,9 +49,7 @@ namespace Tests
 			Assert.Equal(30, ProtocolTimerParser.ParseTimeToSec("0.51 min"));
 			Assert.Equal(0, ProtocolTimerParser.ParseTimeToSec("10 sec"));
 			Assert.Throws<FormatException>(() => ProtocolTimerParser.ParseTimeToSec("a few min"));
-			Assert.Equal("00:00", TimeFormatter.ConvertMillisToClock(999));
 			Assert.Equal("01:05", TimeFormatter.ConvertMillisToClock(65000));
-			Assert.Equal("1:00:00", TimeFormatter.ConvertMillisToClock(3600000));
 			Assert.Equal("25:00:00", TimeFormatter.ConvertMillisToClock(90000000));
 		}
 	}

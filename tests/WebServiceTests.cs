@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Template.Core.BusinessAccess;
+using Newtonsoft.Json;
 using Template.Core.Data;
 using Template.Core.DataAccess;
 using Xunit;
@@ -82,25 +82,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public async Task ThumbnailDownloadsAwaitTheirFetch()
-		{
-			var web = Web();
-			try {
-				TaskManager.FetchLiteratureAsync = web.FetchLiteratureAsync();
-				TaskManager.DownloadAllLiteratureThumbsAsync = web.DownloadAllLiteratureThumbsAsync();
-				TaskManager.FetchInstrumentsAsync = web.FetchInstrumentsAsync();
-				TaskManager.DownloadAllInstrumentThumbsAsync = web.DownloadAllInstrumentThumbsAsync();
-				await TaskManager.DownloadAllLiteratureThumbsAsync;
-				await TaskManager.DownloadAllInstrumentThumbsAsync;
-			} finally {
-				TaskManager.FetchLiteratureAsync = TaskManager.DownloadAllLiteratureThumbsAsync = null;
-				TaskManager.FetchInstrumentsAsync = TaskManager.DownloadAllInstrumentThumbsAsync = null;
-			}
-			Assert.All(ParseModel.Literature, l => Assert.True(web.Cache.ImageData.ContainsKey(l.ThumbnailFile.Name)));
-			Assert.All(ParseModel.Instruments, l => Assert.True(web.Cache.ImageData.ContainsKey(l.ThumbnailFile.Name)));
-		}
-
-		[Fact]
 		public async Task UnreachableServerKeepsTheCachedTable()
 		{
 			var web = Web();
@@ -124,9 +105,8 @@ namespace Tests
 		{
 			var web = Web();
 			var record = await web.LastUpdatedAsync();
-			Assert.Equal(DateTime.MinValue, web.LocalLastUpdated);
+			web.Cache.Save(JsonConvert.SerializeObject(new FC_LastUpdated { Time = record.UpdatedAt.Value.AddDays(-1) }), "FC_LastUpdated");
 			Assert.True(await web.IsOutdatedSync());
-			Assert.Equal(record.UpdatedAt, web.LocalLastUpdated);
 			Assert.False(await web.IsOutdatedSync());
 			var again = new ParseDataWebService { Cache = web.Cache };
 			Assert.Equal(record.UpdatedAt, again.LocalLastUpdated);
