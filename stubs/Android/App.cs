@@ -75,7 +75,6 @@ namespace Android.App
 		public virtual bool OnOptionsItemSelected (IMenuItem item) => false;
 
 		public virtual void SetContentView (int layoutResID) { Decor.RemoveAllViews (); LayoutInflater.Inflate (layoutResID, Decor, true); }
-		public virtual void SetContentView (View view) { Decor.RemoveAllViews (); Decor.AddView (view); }
 		public View FindViewById (int id) => Decor.FindViewById (id);
 		public T FindViewById<T> (int id) where T : View => (T)FindViewById (id);
 		public virtual void Finish () => H.Current.Finish (this);
@@ -105,8 +104,8 @@ namespace Android.App
 		}
 	}
 
-	public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
-	[Flags] public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
+	public enum StartCommandResult { Sticky = 1, NotSticky = 2 }
+	[Flags] public enum StartCommandFlags { }
 
 	public abstract class Service : ContextWrapper
 	{
@@ -123,8 +122,8 @@ namespace Android.App
 		}
 	}
 
-	[Flags] public enum NotificationDefaults { All = -1, Sound = 1, Vibrate = 2, Lights = 4 }
-	[Flags] public enum PendingIntentFlags { OneShot = 0x40000000, NoCreate = 0x20000000, CancelCurrent = 0x10000000, UpdateCurrent = 0x8000000, Immutable = 0x4000000 }
+	[Flags] public enum NotificationDefaults { Sound = 1, Vibrate = 2 }
+	[Flags] public enum PendingIntentFlags { UpdateCurrent = 0x8000000 }
 
 	public class Notification : Java.Lang.Object
 	{
@@ -132,7 +131,7 @@ namespace Android.App
 		public Android.Net.Uri Sound { get; set; }
 		public PendingIntent ContentIntent { get; set; }
 		internal string Title, Text, Info;
-		internal int Max, Progress, Icon;
+		internal int Max, Progress;
 		internal bool Indeterminate, Ongoing, AutoCancel;
 		internal Notification Copy () => (Notification)MemberwiseClone ();
 		public override string ToString ()
@@ -163,7 +162,7 @@ namespace Android.App
 
 	/// <summary>A window on top of its activity until dismissed; the host shows its views and finds
 	/// taps in it first.</summary>
-	public class Dialog : Java.Lang.Object, IDialogInterface
+	public class Dialog : Java.Lang.Object
 	{
 		Window window;
 		internal View Shown;
@@ -217,7 +216,7 @@ namespace Android.App
 			foreach (var kv in buttons) {
 				int which = kv.Key;
 				var b = new Button (Context) { Text = kv.Value.text, Id = Android.Resource.Id.Button1 - which - 1 };
-				b.Click += (s, e) => { kv.Value.h?.Invoke (this, new DialogClickEventArgs (which)); Dismiss (); };
+				b.Click += (s, e) => { kv.Value.h?.Invoke (this, new DialogClickEventArgs ()); Dismiss (); };
 				root.AddView (b);
 			}
 			return root;
@@ -290,11 +289,5 @@ namespace Android.OS
 		protected virtual void OnPreExecute () { }
 		protected abstract TResult RunInBackground (params TParams [] @params);
 		protected virtual void OnPostExecute (TResult result) { }
-		public AsyncTask<TParams, TProgress, TResult> Execute (params TParams [] @params)
-		{
-			OnPreExecute ();
-			AndroidHost.BgContext.Run (() => { var r = RunInBackground (@params); H.Post (() => OnPostExecute (r)); });
-			return this;
-		}
 	}
 }

@@ -35,7 +35,6 @@ namespace Android.Content
 	{
 		Context b;
 		public ContextWrapper () { }
-		public ContextWrapper (Context @base) { b = @base; }
 		public Context BaseContext => b ??= new ContextImpl ();
 	}
 
@@ -91,12 +90,7 @@ namespace Android.Content
 		}
 	}
 
-	public interface IDialogInterface : Android.Runtime.IJavaObject { void Cancel (); void Dismiss (); }
-	public class DialogClickEventArgs : EventArgs
-	{
-		public DialogClickEventArgs (int which) { Which = which; }
-		public int Which { get; }
-	}
+	public class DialogClickEventArgs : EventArgs { }
 
 	public class ContentResolver : Java.Lang.Object
 	{
@@ -110,11 +104,7 @@ namespace Android.Content
 
 	public class ContentValues : Java.Lang.Object { }
 
-	public class ContentProviderClient : Java.Lang.Object
-	{
-		internal ContentProviderClient (string authority) { Authority = authority; }
-		internal string Authority { get; }
-	}
+	public class ContentProviderClient : Java.Lang.Object { }
 
 	public class SyncResult : Java.Lang.Object { }
 
@@ -123,16 +113,14 @@ namespace Android.Content
 	public abstract class AbstractThreadedSyncAdapter : Java.Lang.Object
 	{
 		Binder binder;
-		protected AbstractThreadedSyncAdapter (Context context, bool autoInitialize) { Context = context; }
+		protected AbstractThreadedSyncAdapter (Context context, bool autoInitialize) { }
 		protected AbstractThreadedSyncAdapter (Context context, bool autoInitialize, bool allowParallelSyncs) : this (context, autoInitialize) { }
-		public Context Context { get; }
 		public IBinder SyncAdapterBinder => binder ??= new AndroidHost.SyncBinder (this);
 		public abstract void OnPerformSync (Account account, Bundle extras, string authority, ContentProviderClient provider, SyncResult syncResult);
 	}
 
 	public abstract class ContentProvider : Java.Lang.Object
 	{
-		public Context Context => H.Current.App;
 		public virtual bool OnCreate () => true;
 		public virtual Android.Database.ICursor Query (Android.Net.Uri uri, string [] projection, string selection, string [] selectionArgs, string sortOrder) => null;
 		public virtual string GetType (Android.Net.Uri uri) => null;
@@ -144,8 +132,7 @@ namespace Android.Content
 	[AttributeUsage (AttributeTargets.Class)]
 	public sealed class ContentProviderAttribute : Attribute
 	{
-		public ContentProviderAttribute (string [] authorities) { Authorities = authorities; }
-		public string [] Authorities { get; }
+		public ContentProviderAttribute (string [] authorities) { }
 		public bool Exported { get; set; }
 		public bool Syncable { get; set; }
 	}
@@ -153,8 +140,8 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
-	public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, Behind = 3, Sensor = 4, Nosensor = 5, SensorLandscape = 6, SensorPortrait = 7, FullSensor = 10 }
-	[Flags] public enum PackageInfoFlags { Activities = 1, MatchDefaultOnly = 0x10000 }
+	public enum ScreenOrientation { Landscape = 0, Portrait = 1, SensorPortrait = 7 }
+	[Flags] public enum PackageInfoFlags { }
 	public class ResolveInfo : Java.Lang.Object
 	{
 		internal string App;
@@ -178,7 +165,7 @@ namespace Android.Content.PM
 
 namespace Android.Content.Res
 {
-	[Flags] public enum ScreenLayout { SizeUndefined = 0, SizeSmall = 1, SizeNormal = 2, SizeLarge = 3, SizeXlarge = 4, SizeMask = 15 }
+	[Flags] public enum ScreenLayout { SizeSmall = 1, SizeNormal = 2, SizeLarge = 3, SizeXlarge = 4, SizeMask = 15 }
 	public class Configuration : Java.Lang.Object
 	{
 		public ScreenLayout ScreenLayout { get; set; }
@@ -192,7 +179,6 @@ namespace Android.Content.Res
 		static AndroidHost.Res R => H.Current.R;
 		public Android.Util.DisplayMetrics DisplayMetrics => H.Current.NewMetrics ();
 		public Configuration Configuration => H.Current.NewConfiguration ();
-		public string GetString (int id) => R.GetString (id);
 		public string GetText (int id) => R.GetString (id);
 		public Android.Graphics.Color GetColor (int id) => R.GetColor (id);
 		public Android.Graphics.Drawables.Drawable GetDrawable (int id) => new Android.Graphics.Drawables.Drawable { Name = R.RefName (id) };
@@ -308,7 +294,7 @@ namespace Android.Database
 
 namespace Android.Media
 {
-	[Flags] public enum RingtoneType { Ringtone = 1, Notification = 2, Alarm = 4, All = 7 }
+	[Flags] public enum RingtoneType { Notification = 2, Alarm = 4 }
 	public class RingtoneManager : Java.Lang.Object
 	{
 		public static Android.Net.Uri GetDefaultUri (RingtoneType type) => Android.Net.Uri.Parse ("content://settings/system/" +
@@ -318,7 +304,7 @@ namespace Android.Media
 
 namespace Android.Util
 {
-	public interface IAttributeSet : Android.Runtime.IJavaObject { string GetAttributeValue (string namespaceURI, string name); }
+	public interface IAttributeSet : Android.Runtime.IJavaObject { }
 
 	public class DisplayMetrics : Java.Lang.Object
 	{

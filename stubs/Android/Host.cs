@@ -1,7 +1,7 @@
 // Stand-in for the Android device itself (AndroidHost): not a rebuild of Android, only the host
 // runtime that runs the app's own code on the stand-in: one UI thread, the app's context, resources
 // and data folder, the activity stack, services, notifications, accounts and sync, and the typed
-// touch input of shared/android-host.md. Host.Start / Run / Screen is the API that tests drive.
+// touch input of shared/android-host.md. Host.Start / Run is the API that tests drive.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -43,7 +43,6 @@ namespace AndroidHost
 		public string AppDir { get; private set; }
 		public Assembly AppAssembly { get; private set; }
 		public string Package { get; private set; }
-		public string Display { get; private set; }
 		public int Width { get; private set; }
 		public int Height { get; private set; }
 		public float Density { get; private set; }
@@ -158,7 +157,6 @@ namespace AndroidHost
 
 		void SetDisplay (string d)
 		{
-			Display = d;
 			switch (d) {
 			case "phone": Width = 1080; Height = 1920; Density = 3; break;
 			case "tablet": Width = 1600; Height = 2560; Density = 2; break;
@@ -237,8 +235,6 @@ namespace AndroidHost
 
 		// ---- commands ----
 
-		public string Screen () => Run ("screen");
-
 		/// <summary>Runs one typed command (see shared/android-host.md), lets the UI thread and the app's
 		/// pending work settle, and returns what happened and the screen.</summary>
 		public string Run (string command)
@@ -307,7 +303,7 @@ namespace AndroidHost
 					if (n < 0 || n >= av.Kids.Count) return verb + ": " + p [0] + " has " + av.Kids.Count + " rows";
 					var row = av.Kids [n];
 					long id = av.adapter.GetItemId (n);
-					bool done = verb == "item" ? av.PerformItemClick (row, n, id) : av.PerformItemLongClick (row, n, id);
+					bool done = verb == "item" ? av.PerformItemClick (row, n, id) : av.PerformItemLongClick (n);
 					return done ? null : verb + ": " + p [0] + " does not respond";
 				}
 			case "tab": {
@@ -475,7 +471,7 @@ namespace AndroidHost
 				v.LayoutPass ();
 				v.Measure (View.MeasureSpec.MakeMeasureSpec (Width, MeasureSpecMode.AtMost), View.MeasureSpec.MakeMeasureSpec (0, MeasureSpecMode.Unspecified));
 				v.SetFrame ();
-				v.Draw (new Android.Graphics.Canvas (v.Width, v.Height));
+				v.Draw (new Android.Graphics.Canvas (v.Height));
 			} catch (Exception e) { Crash (e); }
 			if (v is ViewGroup g) foreach (var k in g.Kids.ToList ()) Visit (k);
 		}
@@ -623,7 +619,7 @@ namespace AndroidHost
 			}
 			var binder = GetService (t).OnBind (new Intent ("android.content.SyncAdapter") { Component = t }) as SyncBinder;
 			if (binder == null) return "sync: " + t.Name + ".OnBind did not return a sync adapter's SyncAdapterBinder";
-			BgContext.Run (() => binder.Adapter.OnPerformSync (account, new Bundle (), authority, new ContentProviderClient (authority), new SyncResult ()));
+			BgContext.Run (() => binder.Adapter.OnPerformSync (account, new Bundle (), authority, new ContentProviderClient (), new SyncResult ()));
 			return "sync: " + authority + " for account \"" + account.Name + "\" (" + account.Type + ")";
 		}
 	}
@@ -736,17 +732,17 @@ namespace AndroidHost
 		internal string Take () { lock (sb) { var s = sb.ToString (); sb.Clear (); return s; } }
 	}
 
-	/// <summary>The app's resources: ids from its Resource class (by reflection), strings and colours
-	/// from Resources/values, files from Resources/TYPE.</summary>
+	/// <summary>The app's resources: ids from its Resource class (by reflection), strings from
+	/// Resources/values, files from Resources/TYPE.</summary>
 	sealed class Res
 	{
 		static readonly Dictionary<string, string> kinds = new Dictionary<string, string> {
-			["Animation"] = "anim", ["Dimension"] = "dimen", ["Attribute"] = "attr", ["Boolean"] = "bool", ["Styleable"] = "styleable"
+			["Animation"] = "anim", ["Attribute"] = "attr"
 		};
 		readonly string dir;
 		readonly Dictionary<string, Dictionary<string, int>> ids = new Dictionary<string, Dictionary<string, int>> ();
 		readonly Dictionary<int, (string type, string name)> names = new Dictionary<int, (string, string)> ();
-		readonly Dictionary<string, string> strings = new Dictionary<string, string> (), colors = new Dictionary<string, string> ();
+		readonly Dictionary<string, string> strings = new Dictionary<string, string> ();
 		readonly Dictionary<string, int> android = typeof (Android.Resource.Id).GetFields ().ToDictionary (f => f.Name.ToLowerInvariant (), f => (int)f.GetValue (null));
 		int synthetic = 0x7f3f0000;
 
@@ -760,7 +756,7 @@ namespace AndroidHost
 				foreach (var f in n.GetFields (BindingFlags.Static | BindingFlags.Public).Where (f => f.FieldType == typeof (int))) {
 					int v = (int)f.GetValue (null);
 					map [f.Name] = v;
-					if (kind != "styleable" && kind != "attr") names.TryAdd (v, (kind, f.Name));
+					if (kind != "attr") names.TryAdd (v, (kind, f.Name));
 				}
 			}
 			var values = Path.Combine (dir, "values");
@@ -770,7 +766,6 @@ namespace AndroidHost
 						var name = e.Attribute ("name")?.Value;
 						if (name == null) continue;
 						if (e.Name.LocalName == "string") strings [name] = Unescape (e.Value);
-						else if (e.Name.LocalName == "color") colors [name] = e.Value.Trim ();
 					}
 		}
 
@@ -828,20 +823,8 @@ namespace AndroidHost
 		internal string GetString (int id) => Name (id) is var n && n?.type == "string" && strings.TryGetValue (n.Value.name, out var s) ? s
 			: throw new Resources.NotFoundException ("String resource ID #0x" + id.ToString ("x"));
 
-		internal Android.Graphics.Color GetColor (int id)
-		{
-			switch (id) {
-			case Android.Resource.Color.White: return Android.Graphics.Color.White;
-			case Android.Resource.Color.Black: return Android.Graphics.Color.Black;
-			case Android.Resource.Color.Transparent: return Android.Graphics.Color.Transparent;
-			}
-			var seen = new HashSet<string> ();
-			for (var n = Name (id); n?.type == "color" && colors.TryGetValue (n.Value.name, out var c) && seen.Add (c);) {
-				if (!c.StartsWith ("@")) return Android.Graphics.Color.ParseColor (c);
-				n = Name (Ref (c, false));
-			}
-			throw new Resources.NotFoundException ("Resource ID #0x" + id.ToString ("x"));
-		}
+		internal Android.Graphics.Color GetColor (int id) => id == Android.Resource.Color.White ? Android.Graphics.Color.White
+			: throw new Resources.NotFoundException ("Resource ID #0x" + id.ToString ("x"));
 
 		/// <summary>The file of a resource id: Resources/TYPE/NAME.axml|.xml|.png|...; null when there is none.</summary>
 		internal string File (int id)
@@ -859,7 +842,6 @@ namespace AndroidHost
 		internal readonly Dictionary<string, string> Map = new Dictionary<string, string> ();
 		internal AttributeSet (XElement e) { foreach (var a in e.Attributes ().Where (a => !a.IsNamespaceDeclaration)) Map [a.Name.LocalName] = a.Value; }
 		internal string this [string name] => Map.TryGetValue (name, out var v) ? v : null;
-		public string GetAttributeValue (string namespaceURI, string name) => this [name];
 	}
 
 	/// <summary>LayoutInflater's work: element names are widget classes, support classes by their Java
@@ -897,35 +879,29 @@ namespace AndroidHost
 		static View Create (Context ctx, XElement el, string file)
 		{
 			var tag = el.Name.LocalName;
-			if (tag == "view") tag = el.Attribute ("class")?.Value ?? tag;
 			var t = Resolve (tag) ?? throw new InflateException (Where (el, file) + "Error inflating class " + tag);
 			var attrs = new AttributeSet (el);
 			foreach (var dim in new [] { "layout_width", "layout_height" })
 				if (attrs [dim] == null) throw new InflateException (Where (el, file) + "You must supply a " + dim + " attribute.");
 			View v;
 			try {
-				var c2 = t.GetConstructor (new [] { typeof (Context), typeof (IAttributeSet) });
-				v = c2 != null ? (View)c2.Invoke (new object [] { ctx, attrs }) : (View)Activator.CreateInstance (t, ctx);
+				v = (View)t.GetConstructor (new [] { typeof (Context), typeof (IAttributeSet) }).Invoke (new object [] { ctx, attrs });
 			} catch (TargetInvocationException e) {
 				ExceptionDispatchInfo.Capture (e.InnerException).Throw ();
 				throw;
-			}
-			if (v.Attrs == null) {
-				v.Attrs = attrs.Map;
-				if (attrs ["id"] is string id) v.Id = Host.Current.R.Ref (id, true);
 			}
 			v.LayoutParameters = new ViewGroup.LayoutParams (Dim (attrs ["layout_width"]), Dim (attrs ["layout_height"]));
 			return v;
 		}
 
-		static int Dim (string s) => s == "match_parent" || s == "fill_parent" ? -1 : -2;
+		static int Dim (string s) => s == "match_parent" ? -1 : -2;
 
 		static Type Resolve (string tag)
 		{
 			lock (types) {
 				if (types.TryGetValue (tag, out var t)) return t;
 				var stub = typeof (View).Assembly;
-				if (!tag.Contains ('.')) t = stub.GetType ("Android.Widget." + tag) ?? stub.GetType ("Android.Views." + tag);
+				if (!tag.Contains ('.')) t = stub.GetType ("Android.Widget." + tag);
 				else t = new [] { stub, Host.Current.AppAssembly }.Concat (AppDomain.CurrentDomain.GetAssemblies ()).Distinct ()
 					.SelectMany (a => { try { return a.GetTypes (); } catch (ReflectionTypeLoadException e) { return e.Types.Where (x => x != null); } })
 					.FirstOrDefault (x => typeof (View).IsAssignableFrom (x) && x.FullName.Replace ('+', '.').Equals (tag, StringComparison.OrdinalIgnoreCase));

@@ -6,7 +6,7 @@ using System.Net.Http;
 
 namespace Android.Runtime
 {
-	public interface IJavaObject : IDisposable { IntPtr Handle { get; } }
+	public interface IJavaObject : IDisposable { }
 }
 
 namespace Java.Lang
@@ -15,9 +15,6 @@ namespace Java.Lang
 	/// conversions do, so Dictionary&lt;string, Java.Lang.Object&gt; takes plain strings.</summary>
 	public class Object : Android.Runtime.IJavaObject
 	{
-		static long next;
-		readonly IntPtr handle = (IntPtr)System.Threading.Interlocked.Increment (ref next);
-		public IntPtr Handle => handle;
 		public void Dispose () { Dispose (true); }
 		protected virtual void Dispose (bool disposing) { }
 		public static implicit operator Object (string v) => v == null ? null : new Boxed (v);

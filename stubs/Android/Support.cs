@@ -37,7 +37,6 @@ namespace Android.Support.V4.App
 		public string Tag { get; internal set; }
 		public Android.Content.Res.Resources Resources => (Activity ?? throw new Java.Lang.IllegalStateException ("Fragment " + this + " not attached to Activity")).Resources;
 		public void StartActivity (Intent intent) => (Activity ?? throw new Java.Lang.IllegalStateException ("Fragment " + this + " not attached to Activity")).StartActivity (intent);
-		public virtual void OnAttach (Context context) { if (context is Android.App.Activity a) OnAttach (a); }
 		public virtual void OnAttach (Android.App.Activity activity) { }
 		public virtual void OnCreate (Bundle savedInstanceState) { }
 		public virtual View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
@@ -186,7 +185,7 @@ namespace Android.Support.V4.App
 			public Builder SetContentTitle (string title) { n.Title = title; return this; }
 			public Builder SetContentText (string text) { n.Text = text; return this; }
 			public Builder SetContentInfo (string info) { n.Info = info; return this; }
-			public Builder SetSmallIcon (int icon) { n.Icon = icon; return this; }
+			public Builder SetSmallIcon (int icon) => this;
 			public Builder SetProgress (int max, int progress, bool indeterminate) { n.Max = max; n.Progress = progress; n.Indeterminate = indeterminate; return this; }
 			public Builder SetOngoing (bool ongoing) { n.Ongoing = ongoing; return this; }
 			public Builder SetAutoCancel (bool autoCancel) { n.AutoCancel = autoCancel; return this; }
@@ -201,8 +200,7 @@ namespace Android.Support.V4.View
 {
 	public abstract class PagerAdapter : Java.Lang.Object
 	{
-		public const int PositionUnchanged = -1, PositionNone = -2;
-		internal ViewPager Pager;
+		public const int PositionUnchanged = -1;
 		public abstract int Count { get; }
 		public abstract bool IsViewFromObject (Android.Views.View view, Java.Lang.Object @object);
 		public virtual Java.Lang.Object InstantiateItem (ViewGroup container, int position) => throw new NotSupportedException ("Required method instantiateItem was not overridden");
@@ -210,7 +208,6 @@ namespace Android.Support.V4.View
 		public virtual int GetItemPosition (Java.Lang.Object @object) => PositionUnchanged;
 		public virtual void StartUpdate (ViewGroup container) { }
 		public virtual void FinishUpdate (ViewGroup container) { }
-		public virtual void NotifyDataSetChanged () => Pager?.DataSetChanged ();
 	}
 
 	/// <summary>Keeps pages from CurrentItem - OffscreenPageLimit to CurrentItem + OffscreenPageLimit;
@@ -234,8 +231,6 @@ namespace Android.Support.V4.View
 		int cur, limit = 1;
 		readonly Dictionary<int, Java.Lang.Object> items = new Dictionary<int, Java.Lang.Object> ();
 		readonly List<IOnPageChangeListener> listeners = new List<IOnPageChangeListener> ();
-		IOnPageChangeListener single;
-		public ViewPager (Context context) : base (context) { }
 		public ViewPager (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public event EventHandler<PageSelectedEventArgs> PageSelected;
 		public PagerAdapter Adapter {
@@ -243,10 +238,9 @@ namespace Android.Support.V4.View
 			set {
 				if (adapter != null) {
 					foreach (var kv in items) adapter.DestroyItem (this, kv.Key, kv.Value);
-					items.Clear (); RemoveAllViews (); cur = 0; adapter.Pager = null;
+					items.Clear (); RemoveAllViews (); cur = 0;
 				}
 				adapter = value;
-				if (value != null) value.Pager = this;
 				RequestLayout ();
 			}
 		}
@@ -260,15 +254,13 @@ namespace Android.Support.V4.View
 			cur = item;
 			if (changed) {
 				PageSelected?.Invoke (this, new PageSelectedEventArgs (item));
-				foreach (var l in Listeners) { l.OnPageSelected (item); l.OnPageScrolled (item, 0, 0); l.OnPageScrollStateChanged (0); }
+				foreach (var l in listeners.ToList ()) { l.OnPageSelected (item); l.OnPageScrolled (item, 0, 0); l.OnPageScrollStateChanged (0); }
 			}
 			RequestLayout ();
 		}
-		IEnumerable<IOnPageChangeListener> Listeners => (single == null ? listeners : listeners.Prepend (single)).ToList ();
 		public int OffscreenPageLimit { get => limit; set { limit = Math.Max (1, value); RequestLayout (); } }
 		public void AddOnPageChangeListener (IOnPageChangeListener listener) => listeners.Add (listener);
 		public void RemoveOnPageChangeListener (IOnPageChangeListener listener) => listeners.Remove (listener);
-		public void SetOnPageChangeListener (IOnPageChangeListener listener) => single = listener;
 
 		internal override void LayoutPass ()
 		{
@@ -279,12 +271,6 @@ namespace Android.Support.V4.View
 				if (!items.ContainsKey (p)) items [p] = adapter.InstantiateItem (this, p);
 			adapter.FinishUpdate (this);
 		}
-		internal void DataSetChanged ()
-		{
-			foreach (var kv in items.ToList ())
-				if (adapter.GetItemPosition (kv.Value) == PagerAdapter.PositionNone) { adapter.DestroyItem (this, kv.Key, kv.Value); items.Remove (kv.Key); }
-			RequestLayout ();
-		}
 		internal Android.Views.View PageView => items.TryGetValue (cur, out var o) && o != null ? Kids.FirstOrDefault (k => adapter.IsViewFromObject (k, o)) : null;
 		internal override IEnumerable<Android.Views.View> Shown => PageView is Android.Views.View v ? new [] { v } : Array.Empty<Android.Views.View> ();
 		internal override string Describe () => adapter == null ? null : " page " + cur + " of " + adapter.Count;
@@ -294,33 +280,20 @@ namespace Android.Support.V4.View
 namespace Android.Support.V4.Widget
 {
 	/// <summary>The first child is the content, the others (or those with layout_gravity) are drawers.
-	/// Opening and closing take effect at once; DrawerOpened and DrawerClosed are posted, as the end of the slide.</summary>
+	/// Opening and closing take effect at once; the listener's calls and DrawerClosed are posted, as the end of the slide.</summary>
 	public class DrawerLayout : ViewGroup
 	{
 		public interface IDrawerListener : Android.Runtime.IJavaObject
 		{
 			void OnDrawerClosed (Android.Views.View drawerView);
 			void OnDrawerOpened (Android.Views.View drawerView);
-			void OnDrawerSlide (Android.Views.View drawerView, float slideOffset);
-			void OnDrawerStateChanged (int newState);
 		}
-		public class DrawerClosedEventArgs : EventArgs
-		{
-			public DrawerClosedEventArgs (Android.Views.View drawerView) { DrawerView = drawerView; }
-			public Android.Views.View DrawerView { get; }
-		}
-		public class DrawerOpenedEventArgs : EventArgs
-		{
-			public DrawerOpenedEventArgs (Android.Views.View drawerView) { DrawerView = drawerView; }
-			public Android.Views.View DrawerView { get; }
-		}
+		public class DrawerClosedEventArgs : EventArgs { }
 
 		readonly List<Android.Views.View> open = new List<Android.Views.View> ();
 		IDrawerListener single;
-		public DrawerLayout (Context context) : base (context) { }
 		public DrawerLayout (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
-		public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
 		public void SetDrawerListener (IDrawerListener listener) => single = listener;
 		public void SetScrimColor (Color color) { }
 		public bool IsDrawerOpen (Android.Views.View drawer) => open.Contains (drawer);
@@ -329,13 +302,13 @@ namespace Android.Support.V4.Widget
 		{
 			if (open.Contains (drawerView)) return;
 			open.Add (drawerView); RequestLayout ();
-			H.Post (() => { foreach (var l in All) l.OnDrawerOpened (drawerView); DrawerOpened?.Invoke (this, new DrawerOpenedEventArgs (drawerView)); });
+			H.Post (() => { foreach (var l in All) l.OnDrawerOpened (drawerView); });
 		}
 		public void CloseDrawer (Android.Views.View drawerView)
 		{
 			if (!open.Remove (drawerView)) return;
 			RequestLayout ();
-			H.Post (() => { foreach (var l in All) l.OnDrawerClosed (drawerView); DrawerClosed?.Invoke (this, new DrawerClosedEventArgs (drawerView)); });
+			H.Post (() => { foreach (var l in All) l.OnDrawerClosed (drawerView); DrawerClosed?.Invoke (this, new DrawerClosedEventArgs ()); });
 		}
 		public void CloseDrawers () { foreach (var d in open.ToList ()) CloseDrawer (d); }
 		internal bool AnyOpen => open.Count > 0;
@@ -349,9 +322,7 @@ namespace Android.Support.V7.Widget
 {
 	public class Toolbar : ViewGroup
 	{
-		public Toolbar (Context context) : base (context) { }
 		public Toolbar (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public Toolbar (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 	}
 }
 
@@ -389,7 +360,5 @@ namespace Android.Support.V7.App
 		public void SyncState () { }
 		public virtual void OnDrawerClosed (Android.Views.View drawerView) { }
 		public virtual void OnDrawerOpened (Android.Views.View drawerView) { }
-		public virtual void OnDrawerSlide (Android.Views.View drawerView, float slideOffset) { }
-		public virtual void OnDrawerStateChanged (int newState) { }
 	}
 }

@@ -44,7 +44,7 @@ namespace Android.Views
 			if (!(attrs is AndroidHost.AttributeSet a)) return;
 			Attrs = a.Map;
 			if (a ["id"] is string id) Id = H.Current.R.Ref (id, true);
-			if (a ["visibility"] is string v) visibility = v == "gone" ? ViewStates.Gone : v == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
+			if (a ["visibility"] is string v) visibility = v == "gone" ? ViewStates.Gone : ViewStates.Visible;
 		}
 		public View (Context context, IAttributeSet attrs, int defStyle) : this (context, attrs) { }
 
@@ -54,7 +54,6 @@ namespace Android.Views
 		public Java.Lang.Object Tag { get; set; }
 		public ViewStates Visibility { get => visibility; set { visibility = value; RequestLayout (); } }
 		public IViewParent Parent => parent;
-		public View RootView { get { View v = this; while (v.parent != null) v = v.parent; return v; } }
 		public ViewGroup.LayoutParams LayoutParameters { get => lp; set { lp = value; RequestLayout (); } }
 		public int Width { get; private set; }
 		public int Height { get; private set; }
@@ -65,7 +64,6 @@ namespace Android.Views
 		public bool Focusable { get; set; }
 		public bool FocusableInTouchMode { get; set; }
 		public Drawable Background { get; set; }
-		public Animation Animation { get; private set; }
 
 		public event EventHandler Click;
 		internal bool HasClick => Click != null;
@@ -73,14 +71,13 @@ namespace Android.Views
 
 		public void SetBackgroundColor (Color color) => Background = new ColorDrawable (color);
 		public void SetBackgroundResource (int resid) => Background = resid == 0 ? null : new Drawable { Name = H.Current.R.RefName (resid) };
-		public void SetBackgroundDrawable (Drawable d) => Background = d;
 		public void SetPadding (int left, int top, int right, int bottom) { }
 		public void SetMinimumWidth (int minWidth) => this.minWidth = minWidth;
 		public void SetMinimumHeight (int minHeight) => this.minHeight = minHeight;
 		public void Invalidate () => H.RequestLayout ();
 		public void RequestLayout () => H.RequestLayout ();
-		public void StartAnimation (Animation animation) => Animation = animation;
-		public void ClearAnimation () => Animation = null;
+		public void StartAnimation (Animation animation) { }
+		public void ClearAnimation () { }
 
 		public void Measure (int widthMeasureSpec, int heightMeasureSpec) => OnMeasure (widthMeasureSpec, heightMeasureSpec);
 		protected virtual void OnMeasure (int widthMeasureSpec, int heightMeasureSpec) =>
@@ -111,7 +108,7 @@ namespace Android.Views
 	{
 		public class LayoutParams : Java.Lang.Object
 		{
-			public const int MatchParent = -1, FillParent = -1, WrapContent = -2;
+			public const int WrapContent = -2;
 			public LayoutParams (int width, int height) { Width = width; Height = height; }
 			public int Width { get; set; }
 			public int Height { get; set; }
@@ -120,10 +117,8 @@ namespace Android.Views
 		internal readonly List<View> Kids = new List<View> ();
 		public ViewGroup (Context context) : base (context) { }
 		public ViewGroup (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public ViewGroup (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public int ChildCount => Kids.Count;
 		public View GetChildAt (int index) => index >= 0 && index < Kids.Count ? Kids [index] : null;
-		public int IndexOfChild (View child) => Kids.IndexOf (child);
 		public virtual void AddView (View child) => AddView (child, -1);
 		public virtual void AddView (View child, int index)
 		{
@@ -201,8 +196,6 @@ namespace Android.Views.Animations
 				long.TryParse (at.Value, out var n);
 				switch (at.Name.LocalName) {
 				case "duration": a.Duration = n; break;
-				case "startOffset": a.StartOffset = n; break;
-				case "fillAfter": a.FillAfter = at.Value == "true"; break;
 				}
 			}
 			return a;
@@ -229,8 +222,7 @@ namespace Android.Graphics
 				if (s.Length == 7) v |= 0xff000000; else if (s.Length != 9) throw new ArgumentException ("Unknown color");
 				return new Color (unchecked((int)v));
 			}
-			var p = typeof (Color).GetProperty (s, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.IgnoreCase);
-			return p != null ? (Color)p.GetValue (null) : throw new ArgumentException ("Unknown color");
+			throw new ArgumentException ("Unknown color");
 		}
 		public static Color Black => new Color (0, 0, 0);
 		public static Color White => new Color (255, 255, 255);
@@ -239,15 +231,13 @@ namespace Android.Graphics
 		public override string ToString () => "#" + ((uint)ToArgb ()).ToString ("X8");
 	}
 
-	public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
+	public enum TypefaceStyle { Normal = 0, Bold = 1 }
 	public class Typeface : Java.Lang.Object
 	{
 		internal string Name;
-		internal TypefaceStyle S;
-		public TypefaceStyle Style => S;
 		public static Typeface Default { get; } = new Typeface { Name = "sans-serif" };
-		public static Typeface Create (string familyName, TypefaceStyle style) => new Typeface { Name = familyName ?? "sans-serif", S = style };
-		public static Typeface Create (Typeface family, TypefaceStyle style) => new Typeface { Name = family?.Name ?? "sans-serif", S = style };
+		public static Typeface Create (string familyName, TypefaceStyle style) => new Typeface { Name = familyName ?? "sans-serif" };
+		public static Typeface Create (Typeface family, TypefaceStyle style) => new Typeface { Name = family?.Name ?? "sans-serif" };
 		public override string ToString () => Name;
 	}
 
@@ -269,19 +259,15 @@ namespace Android.Graphics
 
 	public static class BitmapFactory
 	{
-		/// <summary>Keeps the bytes and reads the size from a PNG, JPEG, GIF, BMP or WebP header; other bytes give null, as on Android.</summary>
+		/// <summary>Keeps the bytes and reads the size from a PNG or JPEG header; other bytes give null, as on Android.</summary>
 		public static Bitmap DecodeByteArray (byte [] data, int offset, int length)
 		{
 			if (data == null || length < 12) return null;
 			var d = new byte [length];
 			Array.Copy (data, offset, d, 0, length);
 			int Be (int i, int n) { int v = 0; for (int k = 0; k < n; k++) v = v << 8 | d [i + k]; return v; }
-			int Le (int i) => d [i] | d [i + 1] << 8;
 			var b = new Bitmap { Data = d };
 			if (d [0] == 0x89 && d [1] == 'P' && d [2] == 'N' && d [3] == 'G' && length >= 24) { b.Format = "png"; b.Width = Be (16, 4); b.Height = Be (20, 4); }
-			else if (d [0] == 'G' && d [1] == 'I' && d [2] == 'F') { b.Format = "gif"; b.Width = Le (6); b.Height = Le (8); }
-			else if (d [0] == 'B' && d [1] == 'M' && length >= 26) { b.Format = "bmp"; b.Width = Le (18); b.Height = Math.Abs ((short)Le (22)); }
-			else if (d [0] == 'R' && d [1] == 'I' && d [8] == 'W' && d [9] == 'E') b.Format = "webp";
 			else if (d [0] == 0xFF && d [1] == 0xD8) {
 				b.Format = "jpeg";
 				for (int i = 2; i + 9 < length;) {
@@ -297,20 +283,18 @@ namespace Android.Graphics
 		public static Bitmap DecodeResource (Android.Content.Res.Resources res, int id) => new Bitmap { Res = H.Current.R.RefName (id) };
 	}
 
-	[Flags] public enum PaintFlags { AntiAlias = 1, FilterBitmap = 2, Dither = 4 }
+	[Flags] public enum PaintFlags { AntiAlias = 1 }
 	public class Paint : Java.Lang.Object
 	{
 		public sealed class Style : Java.Lang.Object
 		{
-			public static readonly Style Fill = new Style (), Stroke = new Style (), FillAndStroke = new Style ();
+			public static readonly Style Fill = new Style (), Stroke = new Style ();
 		}
-		public Paint () { }
 		public Paint (PaintFlags flags) { }
 		public Color Color { get; set; }
 		public float TextSize { get; set; } = 12;
-		public Typeface Typeface { get; private set; }
 		public void SetStyle (Style style) { }
-		public Typeface SetTypeface (Typeface typeface) => Typeface = typeface;
+		public Typeface SetTypeface (Typeface typeface) => typeface;
 		public float Ascent () => -0.93f * TextSize;
 		public float Descent () => 0.24f * TextSize;
 	}
@@ -318,16 +302,11 @@ namespace Android.Graphics
 	public class Matrix : Java.Lang.Object { }
 	public class Rect : Java.Lang.Object
 	{
-		public int Left, Top, Right, Bottom;
-		public Rect () { }
-		public Rect (int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
-		public int Width () => Right - Left;
-		public int Height () => Bottom - Top;
+		public Rect (int left, int top, int right, int bottom) { }
 	}
 	public class RectF : Java.Lang.Object
 	{
 		public float Left, Top, Right, Bottom;
-		public RectF () { }
 		public RectF (float left, float top, float right, float bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
 		public float Width () => Right - Left;
 		public float Height () => Bottom - Top;
@@ -340,10 +319,7 @@ namespace Android.Graphics
 	/// <summary>Takes the drawing calls and draws nothing.</summary>
 	public class Canvas : Java.Lang.Object
 	{
-		public Canvas () { }
-		public Canvas (Bitmap bitmap) { Width = bitmap.Width; Height = bitmap.Height; }
-		internal Canvas (int w, int h) { Width = w; Height = h; }
-		public int Width { get; }
+		internal Canvas (int h) { Height = h; }
 		public int Height { get; }
 		public void DrawColor (Color color) { }
 		public void DrawBitmap (Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
@@ -404,7 +380,7 @@ namespace Android
 		}
 		public sealed class Color
 		{
-			public const int Black = 17170444, White = 17170443, Transparent = 17170445;
+			public const int White = 17170443;
 		}
 	}
 }

@@ -13,11 +13,11 @@ using H = AndroidHost.Host;
 
 namespace Android.Widget
 {
-	public enum ChoiceMode { None = 0, Single = 1, Multiple = 2, MultipleModal = 3 }
+	public enum ChoiceMode { Single = 1 }
 
 	public class TextView : View
 	{
-		public enum BufferType { Normal, Spannable, Editable }
+		public enum BufferType { Normal, Spannable }
 		string text = "";
 		public TextView (Context context) : base (context) { }
 		public TextView (Context context, IAttributeSet attrs) : base (context, attrs)
@@ -34,8 +34,7 @@ namespace Android.Widget
 		internal Color TextColor = Color.Black;
 		public int CurrentTextColor => TextColor.ToArgb ();
 		public void SetTextColor (Color color) => TextColor = color;
-		internal bool AllCaps;
-		public void SetAllCaps (bool allCaps) => AllCaps = allCaps;
+		public void SetAllCaps (bool allCaps) { }
 		internal override string Describe () => text.Length == 0 ? null : " \"" + text.Replace ("\n", "\\n") + "\"";
 	}
 
@@ -54,7 +53,6 @@ namespace Android.Widget
 		{
 			if (attrs is AndroidHost.AttributeSet a && a ["src"] is string src) SetImageResource (H.Current.R.Ref (src, false));
 		}
-		public ImageView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public void SetImageBitmap (Bitmap bm) { Image = bm; Invalidate (); }
 		public void SetImageResource (int resId) { Image = resId == 0 ? null : new Drawable { Name = H.Current.R.RefName (resId) }; Invalidate (); }
 		public void SetImageDrawable (Drawable drawable) { Image = drawable; Invalidate (); }
@@ -65,34 +63,28 @@ namespace Android.Widget
 	{
 		public ImageButton (Context context) : base (context) { }
 		public ImageButton (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public ImageButton (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 	}
 
 	public class FrameLayout : ViewGroup
 	{
 		public FrameLayout (Context context) : base (context) { }
 		public FrameLayout (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public FrameLayout (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 	}
 
 	public class LinearLayout : ViewGroup
 	{
 		public LinearLayout (Context context) : base (context) { }
 		public LinearLayout (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public LinearLayout (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 	}
 
 	public class RelativeLayout : ViewGroup
 	{
-		public RelativeLayout (Context context) : base (context) { }
 		public RelativeLayout (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public RelativeLayout (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 	}
 
 	public interface IAdapter : Android.Runtime.IJavaObject
 	{
 		int Count { get; }
-		Java.Lang.Object GetItem (int position);
 		long GetItemId (int position);
 		View GetView (int position, View convertView, ViewGroup parent);
 	}
@@ -139,27 +131,21 @@ namespace Android.Widget
 	{
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs (AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-			public AdapterView Parent { get; }
+			public ItemClickEventArgs (View view, int position) { View = view; Position = position; }
 			public View View { get; }
 			public int Position { get; }
-			public long Id { get; }
 		}
 		public class ItemLongClickEventArgs : EventArgs
 		{
-			public ItemLongClickEventArgs (bool handled, AdapterView parent, View view, int position, long id) { Handled = handled; Parent = parent; View = view; Position = position; Id = id; }
+			public ItemLongClickEventArgs (bool handled, int position) { Handled = handled; Position = position; }
 			public bool Handled { get; set; }
-			public AdapterView Parent { get; }
-			public View View { get; }
 			public int Position { get; }
-			public long Id { get; }
 		}
 
 		internal IListAdapter adapter;
 		internal bool Dirty;
 		protected AdapterView (Context context) : base (context) { }
 		protected AdapterView (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		protected AdapterView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public event EventHandler<ItemClickEventArgs> ItemClick;
 		public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
 		internal void SetAdapterCore (IListAdapter a)
@@ -173,12 +159,12 @@ namespace Android.Widget
 		public bool PerformItemClick (View view, int position, long id)
 		{
 			if (ItemClick == null) return false;
-			ItemClick (this, new ItemClickEventArgs (this, view, position, id));
+			ItemClick (this, new ItemClickEventArgs (view, position));
 			return true;
 		}
-		internal bool PerformItemLongClick (View view, int position, long id)
+		internal bool PerformItemLongClick (int position)
 		{
-			var e = new ItemLongClickEventArgs (true, this, view, position, id);
+			var e = new ItemLongClickEventArgs (true, position);
 			ItemLongClick?.Invoke (this, e);
 			return ItemLongClick != null && e.Handled;
 		}
@@ -209,7 +195,6 @@ namespace Android.Widget
 	{
 		protected AbsListView (Context context) : base (context) { }
 		protected AbsListView (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		protected AbsListView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public IListAdapter Adapter { get => adapter; set => SetAdapterCore (value); }
 		public ChoiceMode ChoiceMode { get; set; }
 	}
@@ -218,24 +203,19 @@ namespace Android.Widget
 	{
 		public ListView (Context context) : base (context) { }
 		public ListView (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public ListView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public Drawable Divider { get; set; }
 	}
 
 	public class GridView : AbsListView
 	{
-		public GridView (Context context) : base (context) { }
 		public GridView (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public GridView (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public int NumColumns { get; set; } = 1;
 		public void SetVerticalSpacing (int verticalSpacing) { }
 	}
 
 	public class TabWidget : LinearLayout
 	{
-		public TabWidget (Context context) : base (context) { }
 		public TabWidget (Context context, IAttributeSet attrs) : base (context, attrs) { }
-		public TabWidget (Context context, IAttributeSet attrs, int defStyle) : base (context, attrs, defStyle) { }
 		public int TabCount => ChildCount;
 	}
 
@@ -262,7 +242,6 @@ namespace Android.Widget
 
 		readonly List<TabSpec> specs = new List<TabSpec> ();
 		int cur = -1;
-		public TabHost (Context context) : base (context) { }
 		public TabHost (Context context, IAttributeSet attrs) : base (context, attrs) { }
 		public TabWidget TabWidget { get; private set; }
 		public FrameLayout TabContentView { get; private set; }

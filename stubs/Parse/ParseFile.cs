@@ -8,8 +8,6 @@ namespace Parse
 		public ParseFile (string name, byte[] data, string mimeType = null)
 		{
 			Name = name;
-			Data = data;
-			MimeType = mimeType;
 		}
 
 		internal ParseFile (string name, Uri url) : this (name, null, null)
@@ -19,7 +17,5 @@ namespace Parse
 
 		public string Name { get; private set; }
 		public Uri Url { get; private set; }
-		internal byte[] Data { get; private set; }
-		internal string MimeType { get; private set; }
 	}
 }

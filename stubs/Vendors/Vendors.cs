@@ -10,7 +10,7 @@ using Report = AndroidHost.Host;
 
 namespace AndroidHUD
 {
-	public enum MaskType { None = 1, Clear, Black }
+	public enum MaskType { Clear = 2, Black }
 
 	public class AndHUD
 	{
@@ -57,9 +57,8 @@ namespace Com.Adobe.Mobile
 {
 	public static class Config
 	{
-		public static global::Android.Content.Context Context { get; private set; }
 		public static string ConfigJson { get; private set; }
-		public static void SetContext (global::Android.Content.Context context) => Context = context;
+		public static void SetContext (global::Android.Content.Context context) { }
 		public static void OverrideConfigStream (Stream configInput)
 		{
 			using (var r = new StreamReader (configInput)) ConfigJson = r.ReadToEnd ();
