@@ -267,6 +267,8 @@ namespace Template.Core.DataAccess
 
 			log.Debug ("IsStaleAsync: awaiting...");
 			var record = await this.LastUpdatedAsync ();
+			if (record == null)
+				return true;
 			DateTime localTimestamp = this.LocalLastUpdated;
 			// UpdatedAt is nullable, so a record with no UpdatedAt compares false here. With no
 			// cached timestamp, the local value is DateTime.MinValue, so any remote time counts as
@@ -306,9 +308,8 @@ namespace Template.Core.DataAccess
 			var results = await query.FindAsync();
 			var records = results.ToList();
 
-			// Last() throws InvalidOperationException when the FC_LastUpdated class has no
-			// records. The query sets no sort order.
-			ParseObject record = records.Last ();
+			// The newest record by UpdatedAt, or null when the FC_LastUpdated class has no records.
+			ParseObject record = records.OrderBy (r => r.UpdatedAt).LastOrDefault ();
 
 			return record;
 		}
@@ -425,6 +426,8 @@ namespace Template.Core.DataAccess
 		{			
 			var items = ParseModel.Ads;
 			foreach (var i in items) {
+				if (i.ParseImageFile == null)
+					continue;
 				await FetchImageBytesAsync (i.ParseImageFile).ConfigureAwait(false);
 			}
 		}
