@@ -1,4 +1,6 @@
 using System.IO;
+using Android.Widget;
+using Template.Core.Data;
 using Xunit;
 
 namespace Tests
@@ -22,6 +24,13 @@ namespace Tests
 			Assert.Contains("screen: LiteratureListScreen", o);
 			Assert.Contains("ListView #android:list (2 rows)", o);
 			Assert.Matches("ImageView #literatureThumb \\[image png.*\\n.*\"BioProbes Journal\"\\n.*\"Cell analysis news, twice a year.\"", o);
+			// a row drawn again for an item that has no thumbnail
+			host.Invoke(() => {
+				ParseModel.Literature[0].PhoneThumbImage = null;
+				((BaseAdapter)host.TopActivity.FindViewById<ListView>(Android.Resource.Id.List).Adapter).NotifyDataSetChanged();
+				return 0;
+			});
+			Assert.Matches("ImageView #literatureThumb \\[no image\\]\\n.*\"BioProbes Journal\"", host.Run("screen"));
 
 			o = host.Run("item list 1");
 			Assert.Contains("screen: LiteratureScreen", o);
@@ -64,6 +73,7 @@ namespace Tests
 			string o = host.Run("tap Instruments");
 			Assert.Contains("hud: show", o);
 			Assert.Contains("hud: dismissed", o);
+			Assert.DoesNotContain("null object reference", host.Log);
 			Assert.Contains("screen: CategoryViewScreen", o);
 			Assert.True(File.Exists(Path.Combine(cache, "FC_Instrument.json")));
 			Assert.True(File.Exists(Path.Combine(cache, "inst1-thumb.png")));

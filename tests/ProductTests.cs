@@ -1,5 +1,9 @@
+using System;
+using System.Threading.Tasks;
 using Android.Widget;
 using Shared;
+using Template.Core.BusinessAccess;
+using Template.Core.Data;
 using Xunit;
 using R = air.com.taldevio.cytometry.Resource;
 
@@ -59,6 +63,13 @@ namespace Tests
 			Assert.Contains("\"TOTAL TIME\"\n            TextView #introductionText \"1 hr\"", o);
 			Assert.Matches("\"Amount\"(.|\n)*\"20 x 50 µg\"\n.*\"Concentration\"(.|\n)*#result \"5x106 cells/mL\"\n.*\"MW\"(.|\n)*\"994.87\"\n.*\"Storage\"(.|\n)*\"-20°C\"", o);
 			Assert.Contains("#relatedProductsLabel \"Related Products (1)\"", o);
+			// a category with no hands-on time
+			host.Invoke(() => ParseModel.FindProductCategory("104").HandsOnTime = null);
+			o = host.Run("back");
+			o += host.Run("item list 3");
+			o += host.Run("tab 1");
+			Assert.DoesNotContain("exception:", o);
+			Assert.Contains("\"HANDS-ON TIME\"\n            TextView #introductionText\n", o);
 		}
 
 		[Fact]
@@ -88,6 +99,23 @@ namespace Tests
 			o = host.Run("item list 1");
 			Assert.Contains("screen: ProductCategoryActivity", o);
 			Assert.Contains("#productName \"SYTOX Stains\"", o);
+
+			// leaving the screen while the products are still being fetched
+			var fetch = new TaskCompletionSource();
+			TaskManager.FetchProductsAsync = fetch.Task;
+			TaskManager.FetchComponentsAsync = Task.CompletedTask;
+			host.Run("back");
+			Environment.SetEnvironmentVariable("ANDROID_HOST_SETTLE", "1");
+			try {
+				Assert.Contains("hud: show \"Updating\"", host.Run("item list 0"));
+				host.Run("back");
+			} finally {
+				Environment.SetEnvironmentVariable("ANDROID_HOST_SETTLE", null);
+			}
+			host.Invoke(() => { fetch.SetResult(); return 0; });
+			o = host.Run("screen");
+			Assert.DoesNotContain("exception:", o);
+			Assert.Contains("hud: dismissed", o);
 		}
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using Android.Content;
 using air.com.taldevio.cytometry;
 using Xunit;
 
@@ -38,6 +40,16 @@ namespace Tests
 			Assert.Contains("screen: ProductCategoryActivity", o);
 			Assert.Contains("#tabHost tab 2 of 3 \"Protocols\"", o);
 			Assert.Contains("#stepLabel \"Add 1 µL of dye per mL of cells\"", o);
+
+			// A service that the system destroyed and started again keeps the timers and buttons.
+			host.Invoke(() => host.TopActivity.StopService(new Intent(host.TopActivity, typeof(AlarmService))));
+			host.Run("back");
+			host.Run("tap Cell Viability");
+			host.Run("item list 0");
+			host.Run("tab 2");
+			Assert.Matches("#timerButton \"00:0[56]\"", host.Run("tap protocolIconImageView 1"));
+			Assert.Contains("notification cancelled", host.Run("tap protocolIconImageView 1"));
+			Assert.Contains("notifications: 0", host.Run("notifications"));
 		}
 
 		[Fact]
@@ -49,6 +61,15 @@ namespace Tests
 			Assert.Equal(30, ProtocolTimerParser.ParseTimeToSec("0.51 min"));
 			Assert.Equal(0, ProtocolTimerParser.ParseTimeToSec("10 sec"));
 			Assert.Throws<FormatException>(() => ProtocolTimerParser.ParseTimeToSec("a few min"));
+			var culture = CultureInfo.CurrentCulture;
+			try {
+				// a decimal comma and a dotless lower-case i
+				CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+				Assert.Equal(5400, ProtocolTimerParser.ParseTimeToSec("1.5 hr"));
+				Assert.Equal(5400, ProtocolTimerParser.ParseTimeToSec("90 MIN"));
+			} finally {
+				CultureInfo.CurrentCulture = culture;
+			}
 			Assert.Equal("01:05", TimeFormatter.ConvertMillisToClock(65000));
 			Assert.Equal("25:00:00", TimeFormatter.ConvertMillisToClock(90000000));
 		}

@@ -27,7 +27,7 @@ namespace air.com.taldevio.cytometry
 		public Intent intent;
 
 		// Keyed by alarm id, which is the action of the start intent; starting again with the same
-		// action replaces the earlier entry.
+		// action cancels and replaces the earlier entry.
 		Dictionary<string, CustomTimer> timerDict = new Dictionary<string, CustomTimer> ();
 		// Buttons registered before their timer exists are kept here and attached when
 		// OnStartCommand creates that timer.
@@ -41,8 +41,8 @@ namespace air.com.taldevio.cytometry
 		private string protocolLabel;
 		private string protocolTime;
 
-		// Set on the first start command and never cleared, so it stays null until the service has
-		// been started once.
+		// Set on the first start command and cleared on destroy, so it is null while no service
+		// has been started.
 		private static AlarmService instance = null;
 
 		public static AlarmService Instance {
@@ -133,6 +133,8 @@ namespace air.com.taldevio.cytometry
 		}
 
 		public void AddAlarm (CustomTimer t) {
+			if (timerDict.ContainsKey (t.AlarmId))
+				timerDict [t.AlarmId].Cancel ();
 			timerDict [t.AlarmId] = t;
 		}
 
@@ -183,6 +185,7 @@ namespace air.com.taldevio.cytometry
 		public override void OnDestroy ()
 		{
 			RemoveAllAlarms ();
+			instance = null;
 			base.OnDestroy ();
 		}
 	}

@@ -185,6 +185,16 @@ namespace air.com.taldevio.cytometry
                         return;
                     }
                 }
+
+                if (TaskManager.FetchInstrumentsAsync != null)
+                {
+                    await TaskManager.FetchInstrumentsAsync;
+                }
+
+                if (TaskManager.DownloadAllInstrumentThumbsAsync != null)
+                {
+                    await TaskManager.DownloadAllInstrumentThumbsAsync;
+                }
             }
             else if (titleLabel == "Literature Subscriptions")
             {
@@ -232,12 +242,13 @@ namespace air.com.taldevio.cytometry
                 newAppIntent.PutExtra("CategoryId", ((CategoryIconAdapter)((GridView)gridView).Adapter).GetCategoryFromPosition(args.Position).Id.ToString());
             }
 
-            // Dismisses the progress HUD shown above; the Instruments branch leaves newAppIntent
-            // null, so StartActivity throws and the catch only logs.
+            // Dismisses the progress HUD shown above; the Instruments branch has no screen to open,
+            // so it leaves newAppIntent null and starts nothing.
             AndHUD.Shared.Dismiss();
             try
             {
-                StartActivity(newAppIntent);
+                if (newAppIntent != null)
+                    StartActivity(newAppIntent);
             }
             catch (Exception e)
             {

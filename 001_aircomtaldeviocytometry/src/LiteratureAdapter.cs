@@ -107,13 +107,14 @@ namespace air.com.taldevio.cytometry
 			var thumbImage = (ImageView)view.FindViewById (Resource.Id.literatureThumb);
 			// Only the cached thumbnail is shown, because nothing is downloaded on this path.
 			ParseFile thumb = l.PhoneThumbImage;
+			// Cleared first, so a recycled row shows no other item's image when there is no
+			// thumbnail or no cache hit.
+			thumbImage.SetImageBitmap (null);
 			if (thumb != null) {
 				//we want the cached image if we can get it
 				var bm = ParseModel.fileService.ReadRawFromCache ((thumb as ParseFile).Name);
 				Android.Graphics.Bitmap bitmap = null;
 
-				// When there is no cache hit or no thumbnail the ImageView is left alone, so a
-				// recycled row can still show the image of another literature item.
 				if (bm != null) {
 					// we found it in cache, set and move on
 					bitmap = Android.Graphics.BitmapFactory.DecodeByteArray (bm, 0, bm.Length);

@@ -172,7 +172,7 @@ namespace air.com.taldevio.cytometry
 
             using (var memoryStream = new MemoryStream ()) {
                 // Reads an asset under Caches/ fully into memory in 32 KB chunks.
-                var contentsStream = Assets.Open(@"Caches/" + filepath);
+                using var contentsStream = Assets.Open(@"Caches/" + filepath);
                 byte[] contentsBytes = new byte[BUFFER];
                 int readBytes = 0;
                 while ((readBytes = contentsStream.Read(contentsBytes, 0, contentsBytes.Length)) > 0) {

@@ -184,7 +184,7 @@ namespace air.com.taldevio.cytometry
 			boldText2.SetTypeface (BrandFont.Bold_Typeface, TypefaceStyle.Normal);
 			boldText2.TextSize = Typography.Legal.FontSize;
 			boldText2.SetTextColor (BrandColor.Secondary_Gray.ToAndroidColor());
-			boldText2.Text = productCategory.HandsOnTime.ToUpper();
+			boldText2.Text = productCategory.HandsOnTime?.ToUpper();
 
 			var boldText = (TextView)view.FindViewById (Resource.Id.sspTextBold);
 			boldText.SetTypeface (BrandFont.Bold_Typeface, TypefaceStyle.Normal);

@@ -70,9 +70,9 @@ namespace air.com.taldevio.cytometry
 				return Arguments.GetString ("category", string.Empty).DeserializeXmlString<FC_ProductCategory> ();
 			}
 			set {
-				if (productCategory == pc)
+				if (productCategory == value)
 					return;
-				productCategory = pc;	
+				productCategory = value;	
 			}
 		}
 
@@ -148,8 +148,7 @@ namespace air.com.taldevio.cytometry
 			((TextView)this.mwPlaceholder.FindViewById (Resource.Id.firstColumnLabel)).Text = "MW";
 			((TextView)this.storagePlaceholder.FindViewById (Resource.Id.firstColumnLabel)).Text = "Storage";
 			totalTimeLabel.Text = "TOTAL TIME";
-			// HandsOnTime is read without a null check, unlike TotalTime below.
-			handsOnTimeText.Text = pc.HandsOnTime.Replace ("min", "MIN");
+			handsOnTimeText.Text = pc.HandsOnTime?.Replace ("min", "MIN");
 			if (pc.TotalTime != null) {
 				totalTimeText.Text = pc.TotalTime.Replace ("min", "MIN");
 			} else {
@@ -304,8 +303,8 @@ namespace air.com.taldevio.cytometry
 			protected override int RunInBackground (params int[] integers)
 			{
 				var url = new Java.Net.URL (_url);
-				// An existing file counts as cached and is opened without downloading, so an
-				// earlier partial download is reused as it stands.
+				// An existing file counts as cached and is opened without downloading; a failed
+				// download deletes its partial file.
 				if (!System.IO.File.Exists (CachePath)) {
 					try {
 						using (var s = url.OpenStream ()) {
@@ -322,6 +321,7 @@ namespace air.com.taldevio.cytometry
 							}
 						}
 					} catch (Exception e) {
+						System.IO.File.Delete (CachePath);
 						// -1 is the only failure value OnPostExecute checks; any other return
 						// means the file is ready.
 						return -1;

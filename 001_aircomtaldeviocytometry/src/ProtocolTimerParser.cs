@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace air.com.taldevio.cytometry
 {
@@ -18,18 +19,18 @@ namespace air.com.taldevio.cytometry
 		public static int ParseTimeToSec(string t)
 		{
 			// Lowercasing first lets "MIN" and "Hr" match.
-			t = t.ToLower ();
+			t = t.ToLowerInvariant ();
 			double seconds = 0;
 			if (t.IndexOf ("min") != -1) {
-				seconds = Convert.ToSingle(t.Replace(" min", string.Empty)) * 60d;
+				seconds = Convert.ToSingle(t.Replace(" min", string.Empty), CultureInfo.InvariantCulture) * 60d;
 			}
 			else if(t.IndexOf ("hr") != -1)
 			{
-				seconds = (Convert.ToSingle(t.Replace(" hr", string.Empty)) * 60d) * 60d;
+				seconds = (Convert.ToSingle(t.Replace(" hr", string.Empty), CultureInfo.InvariantCulture) * 60d) * 60d;
 			}
 			else if(t.IndexOf ("hour") != -1)
 			{
-				seconds = (Convert.ToSingle(t.Replace(" hour", string.Empty)) * 60d) * 60d;
+				seconds = (Convert.ToSingle(t.Replace(" hour", string.Empty), CultureInfo.InvariantCulture) * 60d) * 60d;
 			}
 			
 			// Any fractional seconds are truncated.

@@ -79,6 +79,11 @@ namespace air.com.taldevio.cytometry
 					await TaskManager.FetchProductsAsync;
 				if (TaskManager.FetchComponentsAsync != null)
 					await TaskManager.FetchComponentsAsync;
+				// The user may have left the screen during the awaits.
+				if (this.Activity == null) {
+					AndHUD.Shared.Dismiss (null);
+					return;
+				}
 				
 				var productCategoryIntent = new Intent (this.Activity.BaseContext, typeof (ProductCategoryActivity));
 				productCategoryIntent.PutExtra ("ProductCategoryId", productCategoryId);

@@ -153,6 +153,7 @@ namespace air.com.taldevio.cytometry
                     HttpClient = new HttpClient()
                 };
                 new ParseProxy { Service = service };
+                ParseModel.webService = service;
 
             }
             else

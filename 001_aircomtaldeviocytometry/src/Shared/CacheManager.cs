@@ -13,6 +13,11 @@ namespace Shared
 		private static readonly string documents = Environment.GetFolderPath (Environment.SpecialFolder.MyDocuments);
 		internal static readonly string CacheDir = Path.Combine(documents, "..", "Library", "Caches");
 
+		static CacheManager ()
+		{
+			Directory.CreateDirectory (CacheDir);
+		}
+
 		public CacheManager ()
 		{
 		}
