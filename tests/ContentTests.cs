@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Android.Widget;
 using Template.Core.Data;
@@ -62,6 +63,19 @@ namespace Tests
 			Assert.Equal(1, App.Count(o, "sent to another app"));
 			Assert.Contains("dat=https://www.shop.example/viability }", o);
 			Assert.Contains("dat=https://www.shop.example/viability/learn }", host.Run("tap Learn More"));
+
+			// no ad shown yet: a first launch that cannot reach the server
+			host.Dispose();
+			var server = Environment.GetEnvironmentVariable("PARSE_SERVER_URL");
+			Environment.SetEnvironmentVariable("PARSE_SERVER_URL", "http://127.0.0.1:9/parse/");
+			try {
+				using var offline = App.Start();
+				o = offline.Run("tap adBannerImageButton");
+				Assert.DoesNotContain("exception:", o);
+				Assert.Contains("screen: CategoryViewScreen", o);
+			} finally {
+				Environment.SetEnvironmentVariable("PARSE_SERVER_URL", server);
+			}
 		}
 
 		[Fact]

@@ -138,10 +138,12 @@ namespace air.com.taldevio.cytometry
             //
             adBannerButton = FindViewById<ImageButton>(Resource.Id.adBannerImageButton);
             adBannerButton.Click += delegate {
+                // Sends the index of the banner currently shown; it stays -1, and nothing opens,
+                // until an ad has been shown.
+                if (lastAdIndex < 0)
+                    return;
                 var intent = new Intent();
                 intent.SetClass(this, typeof(AdScreen));
-                // Sends the index of the banner currently shown; it stays -1 if no ad has been
-                // shown yet.
                 intent.PutExtra("AdIndex", lastAdIndex.ToString());
                 StartActivity(intent);
             };
@@ -292,8 +294,6 @@ namespace air.com.taldevio.cytometry
                 {
                     randomListNum = numGenerator.Next(ParseModel.Ads.Count);
                 }
-                lastAdIndex = randomListNum;
-                
                 ReadOnlyParseFile bannerImageFile;
                 // Tablets choose a banner by density; phones always use the smartphone image.
                 if (!ParseModel.isPhone)
@@ -316,12 +316,13 @@ namespace air.com.taldevio.cytometry
                 // If not we need to download the data from the server.
                 // 
                 var iconData = await ParseModel.webService.FetchImageBytesAsync(bannerImageFile);
-                // A null result leaves the previous banner on screen.
+                // A null result leaves the previous banner, and its index, on screen.
                 if (iconData != null)
                 {
                     iconBitmap = BitmapFactory.DecodeByteArray(iconData, 0, iconData.Length);
 
                     adBannerButton.SetImageBitmap(iconBitmap);
+                    lastAdIndex = randomListNum;
                 }
 
                 iconData = null;
