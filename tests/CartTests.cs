@@ -41,6 +41,11 @@ namespace Tests
 			using var again = App.Start(fresh: false);
 			Assert.Contains("#badge_textview \"1\"", again.Output);
 			Assert.Contains("#cartTableTV2 \"A1310\"", again.Run("tap cart_icon"));
+			// a product withdrawn from the catalogue since it was put in the cart
+			again.Invoke(() => { ShoppingCart.Add("X99999"); return 0; });
+			string withdrawn = again.Run("screen");
+			Assert.DoesNotContain("exception:", withdrawn);
+			Assert.Contains("#cartTableTV2 \"X99999\"", withdrawn);
 		}
 
 		[Fact]

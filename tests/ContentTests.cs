@@ -33,6 +33,8 @@ namespace Tests
 			});
 			Assert.Matches("ImageView #literatureThumb \\[no image\\]\\n.*\"BioProbes Journal\"", host.Run("screen"));
 
+			// the catalogue reloaded from the cache, as a launch from a notification does
+			host.Invoke(() => { ParseModel.fileService.FetchLiterature(); return 0; });
 			o = host.Run("item list 1");
 			Assert.Contains("screen: LiteratureScreen", o);
 			Assert.Contains("#literatureHeader \"Flow Cytometry Handbook\"", o);

@@ -58,10 +58,9 @@ namespace air.com.taldevio.cytometry
 				Metrics.Track(Constants.UIAction, "Literature Touch", literature.Publication);
 
 				Intent literatureIntent = new Intent (this.Activity, typeof (LiteratureScreen));
-				// The index is looked up in ParseModel.Literature again and passed as a string, so
-				// the adapter's list and that list must stay in the same order, or the wrong entry
-				// opens.
-				literatureIntent.PutExtra ("LiteratureIndex", ParseModel.Literature.IndexOf(literature).ToString());
+				// The row's position is passed as a string index into ParseModel.Literature, which a
+				// reload fills with new objects in the same order.
+				literatureIntent.PutExtra ("LiteratureIndex", args.Position.ToString());
 				this.StartActivity (literatureIntent);
 				
 			};

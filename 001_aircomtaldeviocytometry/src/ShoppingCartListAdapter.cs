@@ -57,8 +57,9 @@ namespace air.com.taldevio.cytometry
 			tv.SetFontStyle (Typography.TableLabel);
 			tv2.SetFontStyle (Typography.CartTableSubLabel);
 
-			tv.SetText (product.ProductCategory.CommonName, TextView.BufferType.Normal);
-			tv2.SetText (product.CatNo, TextView.BufferType.Normal);
+			// A product no longer in the catalogue keeps its row, with its catalogue number only.
+			tv.SetText (product?.ProductCategory.CommonName, TextView.BufferType.Normal);
+			tv2.SetText (catNo, TextView.BufferType.Normal);
 			// The Tag is refreshed on every bind, because recycled rows keep their first click
 			// handler.
 			iv.Tag = catNo;
