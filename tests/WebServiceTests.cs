@@ -70,6 +70,8 @@ namespace Tests
 		{
 			var web = Web();
 			await web.FetchCategoriesAsync();
+			// a tile drawn before its icon is downloaded
+			Assert.Null(new FilesystemDataService { Cache = web.Cache }.ReadRawFromCache(ParseModel.Categories.First().ThumbnailFile.Name));
 			await web.DownloadAllCategoryImagesAsync();
 			var icon = ParseModel.Categories.First().ThumbnailFile;
 			var path = Path.Combine(Setup.CacheDir, icon.Name);

@@ -442,8 +442,8 @@ namespace Template.Core.DataAccess
 		{
 			byte[] data;
 
-			// if we already have this image in memory
-			if (Cache.ImageData.ContainsKey (pf.Name)) {
+			// if we already have this image in memory (a file read that missed stores null)
+			if (Cache.ImageData.ContainsKey (pf.Name) && Cache.ImageData [pf.Name] != null) {
 				data = Cache.ImageData [pf.Name];
 
 				// otherwise download and cache it
