@@ -14,7 +14,7 @@ process.chdir(dataDir);
 const { ParseServer } = require('parse-server');
 
 ParseServer.startApp({
-  appId: 'YOUR_PARSE_DEV_APP_ID', // Constants.ParseDevAppId in Template.Core/src/G.cs
+  appId: 'YOUR_PARSE_DEV_APP_ID', // Constants.ParseDevAppId in Template.Core/src/Data/Constants.cs
   masterKey: process.env.PARSE_MASTER_KEY || 'local-master-key',
   // No clientKey/restAPIKey: clients read with the application id alone.
   databaseURI: process.env.PARSE_DATABASE_URI ||
