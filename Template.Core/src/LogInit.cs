@@ -47,14 +47,14 @@ namespace Template.Core
 
 			// This file appender is activated but never handed to the configurator, so only the
 			// console appender receives events.
-			var roller2 = new FileAppender
+			var fileAppender = new FileAppender
 			{
 				AppendToFile = true,
 				LockingModel = new FileAppender.MinimalLock(),
 				File = @"log/log.txt",
 				Layout = pattern
 			};
-			roller2.ActivateOptions();
+			fileAppender.ActivateOptions();
 
 			// BasicConfigurator attaches the console appender to the root logger, so every logger
 			// in the app writes through it.

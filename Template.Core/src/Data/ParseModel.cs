@@ -436,7 +436,7 @@ namespace Template.Core.Data
                 return null;
             // String.Split always returns at least one element, so the warning below never fires;
             // an empty input becomes a single empty catalogue number that fails FindProduct.
-            string[] relatedCatNosArray = relatedProductCatNo.Split(',').ToArray<string>();
+            string[] relatedCatNosArray = relatedProductCatNo.Split(separator);
             if (relatedCatNosArray.Length == 0)
             {
                 log.WarnFormat("RelatedProducts: none to match; is the input string properly formatted (CSV)? {0}",
@@ -444,12 +444,12 @@ namespace Template.Core.Data
             }
 
             List<FC_ProductCategory> pcs = new List<FC_ProductCategory>();
-            foreach (string relatedProductCatNo2 in relatedCatNosArray)
+            foreach (string relatedCatNo in relatedCatNosArray)
             {
-                FC_Product p = FindProduct(relatedProductCatNo2);
+                FC_Product p = FindProduct(relatedCatNo);
                 if (p == null)
                 {
-                    log.ErrorFormat("RelatedProducts: none found for catNo={0}; skipping", relatedProductCatNo2);
+                    log.ErrorFormat("RelatedProducts: none found for catNo={0}; skipping", relatedCatNo);
                     continue;
                 }
                 // Products with no category are dropped without logging, and a category reached

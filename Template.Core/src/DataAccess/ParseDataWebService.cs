@@ -276,10 +276,8 @@ namespace Template.Core.DataAccess
 			isOutdated = record.UpdatedAt > localTimestamp;
 
 			// always update if no cached timestamp
-			bool hasLocalData = (LocalLastUpdated == DateTime.MinValue);
-			// The name aside, this branch runs when nothing is cached. It writes the fetched
-			// record to disk.
-			if (hasLocalData) 
+			bool noLocalData = (LocalLastUpdated == DateTime.MinValue);
+			if (noLocalData) 
 			{
 				log.Info ("LastUpdatedAsync: no results on disk; writing fetched record");
 				UpdateTimestamp (record);
