@@ -298,7 +298,7 @@ namespace air.com.taldevio.cytometry
                 // Tablets choose a banner by density; phones always use the smartphone image.
                 if (!ParseModel.isPhone)
                 {
-                    if (ParseModel.density == "hd")
+                    if (ParseModel.density == Constants.HIGH_DENSITY)
                     {
                         bannerImageFile = ParseModel.Ads[randomListNum].BannerImageTabletRetina;
                     }

@@ -230,14 +230,14 @@ namespace air.com.taldevio.cytometry
 
             if (smallestWidthinDP <= 600) {//phone
                 ParseModel.isPhone = true;
-                ParseModel.density = "hd";
+                ParseModel.density = Constants.HIGH_DENSITY;
             } else {
                 ParseModel.isPhone = false;
 
                 if (smallestWidth > 600 && smallestWidth <= 1200) {//specifically Nexus 7
-                    ParseModel.density = "standard";
+                    ParseModel.density = Constants.STANDARD_DENSITY;
                 } else {//Nexus 10
-                    ParseModel.density = "hd";
+                    ParseModel.density = Constants.HIGH_DENSITY;
                 }
             }
 

@@ -113,7 +113,7 @@ namespace air.com.taldevio.cytometry
                 if (ParseModel.isPhone) {
                     contentsBytes = await ParseModel.webService.FetchImageBytesAsync (pi.PhoneImage);
                 } else {
-                    if (ParseModel.density == "hd") {
+                    if (ParseModel.density == Constants.HIGH_DENSITY) {
                         contentsBytes = await ParseModel.webService.FetchImageBytesAsync (pi.TabletRetinaImage);
                     } else {
                         contentsBytes = await ParseModel.webService.FetchImageBytesAsync (pi.TabletStandardImage);
@@ -145,7 +145,7 @@ namespace air.com.taldevio.cytometry
                 if (ParseModel.isPhone) {
                     contentsBytes = await ParseModel.webService.FetchImageBytesAsync (pci.PhoneImage);
                 } else {
-                    if (ParseModel.density == "hd") {
+                    if (ParseModel.density == Constants.HIGH_DENSITY) {
                         contentsBytes = await ParseModel.webService.FetchImageBytesAsync (pci.TabletRetinaImage);
                     } else {
                         contentsBytes = await ParseModel.webService.FetchImageBytesAsync (pci.TabletStandardImage);

@@ -105,7 +105,7 @@ namespace air.com.taldevio.cytometry
 					ReadOnlyParseFile iconFile;
 					if (ParseModel.isPhone) {
 						iconFile = p.ProtocolIcon.PhoneIcon;
-					} else if (ParseModel.density == "hd") {
+					} else if (ParseModel.density == Constants.HIGH_DENSITY) {
 						iconFile = p.ProtocolIcon.TabletRetinaIcon;
 					} else {
 						iconFile = p.ProtocolIcon.TabletIcon;

@@ -189,7 +189,7 @@ namespace air.com.taldevio.cytometry
                 // using width for phone orientation independence
 
                 ParseModel.isPhone = true;
-                ParseModel.density = "hd";
+                ParseModel.density = Constants.HIGH_DENSITY;
             }
             else
             {
@@ -199,13 +199,13 @@ namespace air.com.taldevio.cytometry
                 {
                     // Device is 7" tablet
                     ParseModel.isPhone = false;
-                    ParseModel.density = "standard";
+                    ParseModel.density = Constants.STANDARD_DENSITY;
                 }
                 else
                 {
                     // Device is 10" tablet
                     ParseModel.isPhone = false;
-                    ParseModel.density = "hd";
+                    ParseModel.density = Constants.HIGH_DENSITY;
                 }
             }
         }
