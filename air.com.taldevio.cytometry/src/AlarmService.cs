@@ -74,7 +74,7 @@ namespace air.com.taldevio.cytometry
 
 			int secs = ProtocolTimerParser.ParseTimeToSec (protocolTime);
 
-			AlarmId = intent.Action as string;
+			AlarmId = intent.Action;
 
 			var notificationIntent = new Intent (this, typeof(MainActivity));
 			notificationIntent.PutExtra ("View", "ProtocolView");

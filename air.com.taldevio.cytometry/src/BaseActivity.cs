@@ -135,8 +135,7 @@ namespace air.com.taldevio.cytometry
 
             cartListView.ItemClick += (object sender, AdapterView.ItemClickEventArgs e) => {
                 string catNo = ShoppingCart.Items[e.Position].ToString();
-                FC_Product prod = null;
-                prod = ParseModel.FindProduct(catNo);
+                FC_Product prod = ParseModel.FindProduct(catNo);
                 // A catalogue number with no matching product only gets logged, and the drawer
                 // stays open.
                 var categoryID = prod == null ? null : prod.ProductCategoryId;

@@ -112,7 +112,7 @@ namespace air.com.taldevio.cytometry
 			thumbImage.SetImageBitmap (null);
 			if (thumb != null) {
 				//we want the cached image if we can get it
-				var bm = ParseModel.fileService.ReadRawFromCache ((thumb as ParseFile).Name);
+				var bm = ParseModel.fileService.ReadRawFromCache (thumb.Name);
 				Android.Graphics.Bitmap bitmap = null;
 
 				if (bm != null) {

@@ -269,11 +269,11 @@ namespace air.com.taldevio.cytometry
 				}
 				// With no colour string the swatch container is taken out of its parent.
 				if (colorString != null) {
-					ColorsView cv = new ColorsView (((ContextWrapper)Activity).BaseContext);
+					ColorsView cv = new ColorsView (Activity.BaseContext);
 					cv.ColorString = colorString;
 					swatchView.AddView (cv);
-				} else if (((View) swatchView).Parent != null) {
-					((ViewGroup)((View)swatchView).Parent).RemoveView(swatchView);
+				} else if (swatchView.Parent != null) {
+					((ViewGroup)swatchView.Parent).RemoveView(swatchView);
 				}
 
 				componentsPlaceholder.AddView (productInfoRowView);

@@ -126,7 +126,7 @@ namespace air.com.taldevio.cytometry
 							LinearLayout r = (LinearLayout)activity.LayoutInflater.Inflate (Resource.Layout.TimerView, null, false);
 							Button timerButton = r.FindViewById<Button> (Resource.Id.timerButton);
 							r.RemoveView (timerButton);
-							((Java.Lang.Object)r).Dispose ();
+							r.Dispose ();
 							timerButton.SetFontStyle (Typography.Body);
 							timerButton.SetTextColor (Color.White);
 							timerSlideoutHolder.AddView (timerButton);
@@ -161,7 +161,7 @@ namespace air.com.taldevio.cytometry
 							LinearLayout r = (LinearLayout)activity.LayoutInflater.Inflate (Resource.Layout.TimerView, null, false);
 							Button timerButton = r.FindViewById<Button> (Resource.Id.timerButton);
 							r.RemoveView (timerButton);
-							((Java.Lang.Object)r).Dispose ();
+							r.Dispose ();
 							timerButton.SetFontStyle (Typography.Body);
 							timerButton.SetTextColor (Color.White);
 							timerSlideoutHolder.AddView (timerButton);

@@ -31,7 +31,7 @@ namespace air.com.taldevio.cytometry
 			mFromWidth = fromWidth;
 			mView = v;
 			// The animation always lasts one second.
-			Duration = (long)1000;
+			Duration = 1000;
 			
 		}
 		

@@ -80,7 +80,7 @@ namespace air.com.taldevio.cytometry
                     await TaskManager.FetchComponentsAsync;
                 }
                 
-                var intent = new Intent(((ContextWrapper)Activity).BaseContext, typeof(ProductCategoryActivity));
+                var intent = new Intent(Activity.BaseContext, typeof(ProductCategoryActivity));
                 intent.PutExtra("ProductCategoryId", productCategoryId);
                 StartActivity(intent);
                 

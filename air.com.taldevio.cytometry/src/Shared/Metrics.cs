@@ -47,20 +47,18 @@ namespace Shared
 
 		// action tracking
 		public static void Track (string category, string action, string label = "") {
-			string c = category;
 			Dictionary<string, Java.Lang.Object> d = new Dictionary<string, Java.Lang.Object>();
 			// The action is the dictionary key, so one call sends exactly one key.
 			d.Add(action, label);
 
-			Analytics.TrackAction (c, d);
+			Analytics.TrackAction (category, d);
 		}
 
 		public static void TrackAction (string category, string action, string label = "") 
 		{
-			string c = category;
 			Dictionary<string, Java.Lang.Object> d = new Dictionary<string, Java.Lang.Object>();
 			d.Add(action, label);
-			Analytics.TrackAction (c, d);
+			Analytics.TrackAction (category, d);
 		}
 
 		// screen tracking
@@ -94,10 +92,9 @@ namespace Shared
 			Config.SetContext (context);
 
 			// feed the production config packed in Assets
-			Stream json = null;
 			// The config stream comes from the app assets. If the asset is missing, Open throws
 			// and Init stops before Insights is initialized.
-			json = context.Assets.Open(@"ADBMobilePRODConfig.json");
+			Stream json = context.Assets.Open(@"ADBMobilePRODConfig.json");
 			Config.OverrideConfigStream (json);
 		}
 
