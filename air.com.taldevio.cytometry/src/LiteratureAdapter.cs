@@ -112,12 +112,12 @@ namespace air.com.taldevio.cytometry
 			thumbImage.SetImageBitmap (null);
 			if (thumb != null) {
 				//we want the cached image if we can get it
-				var bm = ParseModel.fileService.ReadRawFromCache (thumb.Name);
+				var thumbData = ParseModel.fileService.ReadRawFromCache (thumb.Name);
 				Android.Graphics.Bitmap bitmap = null;
 
-				if (bm != null) {
+				if (thumbData != null) {
 					// we found it in cache, set and move on
-					bitmap = Android.Graphics.BitmapFactory.DecodeByteArray (bm, 0, bm.Length);
+					bitmap = Android.Graphics.BitmapFactory.DecodeByteArray (thumbData, 0, thumbData.Length);
 					thumbImage.SetImageBitmap (bitmap);
 				}
 			}

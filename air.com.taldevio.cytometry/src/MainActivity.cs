@@ -101,9 +101,9 @@ namespace air.com.taldevio.cytometry
 
 			// CategoryViewScreen always starts first. The protocol screen from a notification is
 			// started after it, so it sits above it.
-			Intent scanIntent = new Intent();
-			scanIntent.SetClass(this, typeof(CategoryViewScreen));
-			StartActivity(scanIntent);
+			Intent categoryViewIntent = new Intent();
+			categoryViewIntent.SetClass(this, typeof(CategoryViewScreen));
+			StartActivity(categoryViewIntent);
 
             //if the activity was launched by clicking on the notiifcation then the View string extra will be present
             //launch the additional category product/promo that was attached to the notification
@@ -111,11 +111,11 @@ namespace air.com.taldevio.cytometry
                 // Only the "ProtocolView" value is acted on. Other View values are ignored at
                 // launch, unlike in OnNewIntent.
                 if (string.Equals(this.Intent.GetStringExtra("View"), "ProtocolView")){
-                    Intent serviceIntent = new Intent(this.BaseContext, typeof(ProductCategoryActivity));
-                    serviceIntent.PutExtra("View", "ProtocolView");
-                    serviceIntent.PutExtra("ProductCategoryId", this.Intent.GetStringExtra("ProductCategoryId"));
-                    serviceIntent.PutExtra("ProtocolId", this.Intent.GetStringExtra("ProtocolId"));
-                    StartActivity(serviceIntent);
+                    Intent protocolIntent = new Intent(this.BaseContext, typeof(ProductCategoryActivity));
+                    protocolIntent.PutExtra("View", "ProtocolView");
+                    protocolIntent.PutExtra("ProductCategoryId", this.Intent.GetStringExtra("ProductCategoryId"));
+                    protocolIntent.PutExtra("ProtocolId", this.Intent.GetStringExtra("ProtocolId"));
+                    StartActivity(protocolIntent);
                 }
             }
 		}
@@ -269,11 +269,11 @@ namespace air.com.taldevio.cytometry
                 if (!air.com.taldevio.cytometry.extensions.ActivityExtensions.IsOnline (this)) {
                     AndHUD.Shared.ShowToast (this, "No internet connection", AndroidHUD.MaskType.Clear, TimeSpan.FromSeconds (1));
                 } else {
-                    Intent serviceIntent = new Intent(this.BaseContext, typeof(ProductCategoryActivity));
-                    serviceIntent.PutExtra("View", "ProtocolView");
-                    serviceIntent.PutExtra("ProductCategoryId", intent.GetStringExtra("ProductCategoryId"));
-                    serviceIntent.PutExtra("ProtocolId", intent.GetStringExtra("ProtocolId"));
-                    StartActivity(serviceIntent);
+                    Intent protocolIntent = new Intent(this.BaseContext, typeof(ProductCategoryActivity));
+                    protocolIntent.PutExtra("View", "ProtocolView");
+                    protocolIntent.PutExtra("ProductCategoryId", intent.GetStringExtra("ProductCategoryId"));
+                    protocolIntent.PutExtra("ProtocolId", intent.GetStringExtra("ProtocolId"));
+                    StartActivity(protocolIntent);
                 }
             }
         }

@@ -70,13 +70,12 @@ namespace air.com.taldevio.cytometry
                     // check if position inside this section
                     if (position == 0)
                     {
-                        // Despite the name this is 32 dp of top padding above each header.
-                        int four_dp = (int)(32 * mScale + 0.5f);
+                        int thirty_two_dp = (int)(32 * mScale + 0.5f);
                         int sixteen_dp = (int)(16 * mScale + 0.5f);
                         // mHeaders is indexed by section order, so header strings must be added in
                         // the same order as mSections keys.
                         View v = mHeaders.GetView(sectionnum, null, parent);
-                        v.SetPadding(sixteen_dp, four_dp, sixteen_dp, 0);
+                        v.SetPadding(sixteen_dp, thirty_two_dp, sixteen_dp, 0);
 
                         label = v.FindViewById<TextView>(Resource.Id.label);
                         label.SetTextColor(Color.Rgb(127, 127, 127));
