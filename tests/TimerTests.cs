@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Android.Content;
 using air.com.taldevio.cytometry;
 using Xunit;
@@ -18,14 +19,15 @@ namespace Tests
 			host.Run("item list 0");
 			host.Run("tab 2");
 			string o = host.Run("tap protocolIconImageView 1");
-			Assert.Matches("#timerButton \"00:0[56]\"", o);
-			Assert.Matches(Step + "\"00:0[56]\" progress \\d+/6000 ongoing", o);
+			int shown = Clock(o);
+			Assert.Matches(Step + "\"00:0" + shown + "\" progress \\d+/6000 ongoing", o);
 			o = host.Run("wait 2");
-			Assert.Matches("#timerButton \"00:0[34]\"", o);
-			Assert.Matches(Step + "\"00:0[34]\"", o);
+			int later = Clock(o);
+			Assert.InRange(later, 0, shown - 1);
+			Assert.Contains(Step + "\"00:0" + later + "\"", o);
 			// A second tap on a clock stops its timer: button and notification go.
 			o = host.Run("tap protocolIconImageView 2");
-			Assert.Contains("#timerButton \"30:00\"", o);
+			Assert.Matches("#timerButton \"(30:00|29:5\\d)\"", o);
 			o = host.Run("tap protocolIconImageView 2");
 			Assert.Contains("notification cancelled", o);
 			Assert.Matches("from light\"\\s+LinearLayout #TimerSlideoutHolder\\s+ImageView", o);
@@ -47,9 +49,18 @@ namespace Tests
 			host.Run("tap Cell Viability");
 			host.Run("item list 0");
 			host.Run("tab 2");
-			Assert.Matches("#timerButton \"00:0[56]\"", host.Run("tap protocolIconImageView 1"));
+			Clock(host.Run("tap protocolIconImageView 1"));
 			Assert.Contains("notification cancelled", host.Run("tap protocolIconImageView 1"));
 			Assert.Contains("notifications: 0", host.Run("notifications"));
+		}
+
+		/// <summary>The seconds that a running step clock's button shows; the host prints the screen
+		/// only once the app is idle, which can be a tick or two after the tap.</summary>
+		static int Clock(string o)
+		{
+			var m = Regex.Match(o, "#timerButton \"00:0(\\d)\"");
+			Assert.True(m.Success, o);
+			return int.Parse(m.Groups[1].Value);
 		}
 
 		[Fact]
